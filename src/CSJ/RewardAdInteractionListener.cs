@@ -1,0 +1,64 @@
+using FenvaDex.Union;
+using UnityEngine;
+
+namespace CSJ
+{
+    public class RewardAdInteractionListener : IRewardAdInteractionListener
+    {
+        private CSJADManager example;
+
+        public RewardAdInteractionListener(CSJADManager example)
+        {
+            this.example = example;
+        }
+
+        /// <summary>
+        /// Each callback logs the event, then forwards it to the shared ActionManager handler.
+        /// </summary>
+        public void OnAdShow()
+        {
+            Debug.Log("重新录制视频显示");
+            ActionManager.GetActionManager().OnShowAction();
+        }
+
+        public void OnAdVideoBarClick()
+        {
+            Debug.Log("奖励视频广告条点击");
+            ActionManager.GetActionManager().OnVideoBarClickAction();
+        }
+
+        /// <summary>
+        /// The stored ad is cleared before the close handler runs, so the handler never sees the
+        /// finished ad still stored.
+        /// </summary>
+        public void OnAdClose()
+        {
+            Debug.Log("奖励视频结束");
+            example.rewardAd = null;
+            ActionManager.GetActionManager().OnCloseAction();
+        }
+
+        public void OnVideoComplete()
+        {
+            Debug.Log("奖励视频广告完成");
+            ActionManager.GetActionManager().OnVideoCompleteAction();
+        }
+
+        public void OnVideoError()
+        {
+            Debug.LogError("奖励视频广告错误");
+            ActionManager.GetActionManager().OnVideoErrorAction();
+        }
+
+        /// <summary>
+        /// The string is built by hand. For true, 10, "coin" it becomes
+        /// {"rewardVerify":True,"rewardAmount":10,"rewardName":coin.
+        /// </summary>
+        public void OnRewardVerify(bool rewardVerify, int rewardAmount, string rewardName)
+        {
+            Debug.Log("验证:" + rewardVerify + " 数量:" + rewardAmount + " 名称:" + rewardName);
+            string json = "{\"rewardVerify\":" + rewardVerify + ",\"rewardAmount\":" + rewardAmount + ",\"rewardName\":" + rewardName + "";
+            ActionManager.GetActionManager().OnVerifyAction(json);
+        }
+    }
+}

@@ -1,0 +1,50 @@
+using FenvaDex.Union;
+using UnityEngine;
+
+namespace CSJ
+{
+    public class RewardVideoAdListener : IRewardVideoAdListener
+    {
+        private CSJADManager example;
+
+        public RewardVideoAdListener(CSJADManager example)
+        {
+            this.example = example;
+        }
+
+        /// <summary>
+        /// The code and message are forwarded as one concatenated string, not as separate
+        /// arguments.
+        /// </summary>
+        public void OnError(int code, string message)
+        {
+            Debug.LogError("奖励错误: " + message);
+
+            string json = "{\"code\":" + code + ",\"message\":" + message + "";
+            ActionManager.GetActionManager().OnErrorAction(json);
+        }
+
+        public void OnExpressRewardVideoAdLoad(ExpressRewardVideoAd ad)
+        {
+            Debug.Log("快速奖励视频广告加载");
+        }
+
+        /// <summary>
+        /// Listeners and the stored reference are set before ShowRewardAd, because showing happens
+        /// immediately on load.
+        /// </summary>
+        public void OnRewardVideoAdLoad(RewardVideoAd ad)
+        {
+            Debug.Log("奖励视频广告加载");
+            ad.SetRewardAdInteractionListener(new RewardAdInteractionListener(example));
+            ad.SetDownloadListener(new AppDownloadListener(example));
+            example.rewardAd = ad;
+            example.ShowRewardAd();
+        }
+
+        public void OnRewardVideoCached()
+        {
+            Debug.Log("奖励视频缓存");
+        }
+    }
+}
