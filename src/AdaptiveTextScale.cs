@@ -25,8 +25,8 @@ public class AdaptiveTextScale : MonoBehaviour
         txt.RegisterDirtyVerticesCallback(SetTextScale);
     }
 
-    [ContextMenu("OnDesable")]
-    void OnDesable()
+    [ContextMenu("OnDisable")]
+    void OnDisable()
     {
         txt.UnregisterDirtyVerticesCallback(SetTextScale);
     }

@@ -32,8 +32,8 @@ public class AdaptiveTextSize : MonoBehaviour
         txt.RegisterDirtyVerticesCallback(SetTextSize);
     }
 
-    [ContextMenu("OnDesable")]
-    void OnDesable()
+    [ContextMenu("OnDisable")]
+    void OnDisable()
     {
         txt.UnregisterDirtyVerticesCallback(SetTextSize);
     }

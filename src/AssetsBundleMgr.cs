@@ -191,12 +191,12 @@ public class AssetsBundleMgr
 
         for (int i = 0; i < 50; i++)
         {
-            if (_index + i >= assetsBundleInfoPoolNames.Count)
+            if (_index >= assetsBundleInfoPoolNames.Count)
             {
                 assetsBundleInfoPoolNames = null;
                 break;
             }
-            string k = assetsBundleInfoPoolNames[_index + i];
+            string k = assetsBundleInfoPoolNames[_index];
 
             var value = assetsBundleInfoPools[k];
             if (now - value.lastUseTime > releaseTime*1000)

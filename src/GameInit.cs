@@ -238,11 +238,11 @@ public class GameInit : MonoBehaviour
     }
     /// <summary>
     /// Queues work to run on the main thread in the next Update; callable from other threads
-    /// because both sides lock the list.
+    /// because both sides lock this GameInit.
     /// </summary>
     public static void AddMessege(Action action)
     {
-        lock (Instance.actionPool)
+        lock (Instance)
         {
             if (action != null)
             {
@@ -256,14 +256,17 @@ public class GameInit : MonoBehaviour
     }
     void Update()
     {
-        lock (actionPool)
+        List<Action> actions;
+        lock (this)
         {
-            foreach (var a in actionPool)
-            {
-                a?.Invoke();
-            }
-            // A fresh list replaces the old one after running, so each queued action runs once.
+            // A fresh list replaces the old one before running, so each queued action runs once
+            // and an action may queue more work for the next Update.
+            actions = actionPool;
             actionPool = new List<Action>();
+        }
+        foreach (var a in actions)
+        {
+            a?.Invoke();
         }
     }
     public void Test()

@@ -13,6 +13,10 @@ public class GameTexture
     public static Texture2D  NewWhite(Vector2 size)
     {
         Texture2D tga = new Texture2D((int)size.x, (int)size.y, TextureFormat.RGBA32, false);
+        Color[] colors = new Color[tga.width * tga.height];
+        for (int i = 0; i < colors.Length; i++) colors[i] = Color.white;
+        tga.SetPixels(colors);
+        tga.Apply();
         return tga;
     }
 

@@ -161,7 +161,7 @@ public static class GameUtils {
     }
 
     public static void AddOnPointClickListener(GameObject go, Action<PointerEventData> action) {
-      
+        AddEventTrigger(go, EventTriggerType.PointerClick, data => action(data as PointerEventData));
     }
 
     public static void SetOnClickListener(GameObject go, Action action) {
@@ -471,7 +471,7 @@ public static class GameUtils {
     public static int[] SplitVersion(string version) {
         var o = new int[3];
         var arr = version.Split('.');
-        for (int i = 0; i < Math.Min(arr.Length, 3) - 1; i++) {
+        for (int i = 0; i < Math.Min(arr.Length, 3); i++) {
             o[i] = int.Parse(arr[i]);
         }
         return o;
@@ -481,7 +481,7 @@ public static class GameUtils {
         var o = new int[3];
         var arr1 = version1.Split('.');
         var arr2 = version2.Split('.');
-        for (int i = 0; i < Math.Min(Math.Min(arr1.Length, arr2.Length), 3) - 1; i++) {
+        for (int i = 0; i < Math.Min(Math.Min(arr1.Length, arr2.Length), 3); i++) {
             o[i] = int.Parse(arr1[i]) - int.Parse(arr2[i]);
         }
 

@@ -28,6 +28,7 @@ public class HoldReferenceIndirect : MonoBehaviour, ISerializationCallbackReceiv
     {
         if (tags!=null&&tags.Length > 0)
         {
+            ReferenceList = tags.Where(t => t != null && !shields.Contains(t.GetType().FullName)).ToArray();
         }
     }
 

@@ -163,8 +163,7 @@ public class LuaManager : MonoBehaviour
     {
         get
         {
-            // Built lazily. Without LuaJit it goes through the path overload, which adds no
-            // entries, so the index stays empty.
+            // Built lazily. Without LuaJit it indexes every script under the LuaScript folder.
             if (luaScriptPaths == null)
             {
                 luaScriptPaths = new Dictionary<string, Dictionary<string, string>>();
@@ -191,6 +190,11 @@ public class LuaManager : MonoBehaviour
     }
     private void GetInitLuaPath(string path, string tag, ref Dictionary<string, Dictionary<string, string>> lsp)
     {
+        lsp[tag] = new Dictionary<string, string>();
+        foreach (var name in GetFilesNames(path, "*.lua"))
+        {
+            lsp[tag][name] = name.Replace(".", "/") + ".lua";
+        }
     }
     /// <summary>
     /// Expects a JSON array of {tag, name, path}. Dictionary.Add throws on a name repeated within

@@ -1,3 +1,4 @@
+extern alias LitJsonPackage;
 using System;
 using SLua;
 
@@ -102,7 +103,7 @@ public class Lua_LitJson_JsonMapper : LuaObject {
             // The factory must be a Lua function converted to a WrapperFactory delegate, hence
             // checkDelegate instead of checkType.
             if(matchType(l,argc,1,typeof(LitJson.WrapperFactory),typeof(LitJson.JsonReader))){
-                LitJson.WrapperFactory a1;
+                LitJsonPackage::LitJson.WrapperFactory a1;
                 checkDelegate(l,1,out a1);
                 LitJson.JsonReader a2;
                 checkType(l,2,out a2);
@@ -114,7 +115,7 @@ public class Lua_LitJson_JsonMapper : LuaObject {
                 return 2;
             }
             else if(matchType(l,argc,1,typeof(LitJson.WrapperFactory),typeof(System.String))){
-                LitJson.WrapperFactory a1;
+                LitJsonPackage::LitJson.WrapperFactory a1;
                 checkDelegate(l,1,out a1);
                 System.String a2;
                 checkType(l,2,out a2);

@@ -20,8 +20,8 @@ public class UIButton : Button
         }
         set
         {
-            // The property always passes clickable as false. Call SetEnable to choose.
-            SetEnable(value, false);
+            // An enabled button takes clicks again; a disabled one does not.
+            SetEnable(value, value);
         }
     }
     protected override void Awake()

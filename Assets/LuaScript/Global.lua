@@ -1,0 +1,2 @@
+-- Required first by LuaManager; loads the start-up module.
+require('InitLua')
