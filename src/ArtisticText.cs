@@ -56,6 +56,7 @@ public class ArtisticText : MonoBehaviour
             if (config == null)
                 ConvertConfig();
             Image image = GetImage(i);
+            image.sprite = ResourcesMgr.LoadSpriteSync(config[chars[i]]);
             image.SetNativeSize();
         }
 

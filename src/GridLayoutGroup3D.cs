@@ -442,7 +442,7 @@ public class GridLayoutGroup3D : MonoBehaviour {
                     if (isForce)
                     {
                         v3Pos.y += rtLast.sizeDelta.y + forceDis1;
-                        v3Pos.y = forceDis2 * (currentIndex/m_ConstraintCount);
+                        v3Pos.x = forceDis2 * (currentIndex/m_ConstraintCount);
                     }
                     else
                     {
@@ -456,7 +456,7 @@ public class GridLayoutGroup3D : MonoBehaviour {
                     if (isForce)
                     {
                         v3Pos.y += rtLast.sizeDelta.y + forceDis1;
-                        v3Pos.y = forceDis2 * (currentIndex / m_ConstraintCount);
+                        v3Pos.x = forceDis2 * (currentIndex / m_ConstraintCount);
                     }
                     else
                     {
@@ -534,8 +534,8 @@ public class GridLayoutGroup3D : MonoBehaviour {
     }
 
     /// <summary>
-    /// Alternative sibling order that reverses the order within each line. From the (rowCount -
-    /// 1)th line on, indices are shifted by the size of the partial last line.
+    /// Alternative sibling order that reverses the order within each line; the last line is shifted
+    /// by its empty slots. For example, Count 5 with 2 per line gives 1, 0, 3, 2, 4.
     /// </summary>
     public int[] GetSortHierarchy2(int Count, int rowCount)
     {
@@ -544,7 +544,7 @@ public class GridLayoutGroup3D : MonoBehaviour {
         int index = 0;
         int pos = 0;
 
-        int nullCount = Count % rowCount;
+        int nullCount = (rowCount - Count % rowCount) % rowCount;
 
         for (int i = 0; i < posCount; ++i)
         {
@@ -553,7 +553,7 @@ public class GridLayoutGroup3D : MonoBehaviour {
             {
                 if(pos<= Count - 1)
                 {
-                    if (i >= rowCount - 1)
+                    if (i >= posCount - 1)
                     {
                         index = (i + 1) * rowCount - j - nullCount - 1;
                     }

@@ -110,7 +110,7 @@ public class RankSort<T>
                 // The rest of the group, starting at its new best item, is reinserted among the
                 // later groups in ranked order.
                 group = new Group(curIndex, curIndex, indexs[i].length - 1);
-                for (int j = num - 1; j > i; j--)
+                for (int j = num - 1; j >= i; j--)
                 {
                     if (!action(arr[indexs[j].startIndex], arr[group.startIndex]))
                     {

@@ -240,11 +240,11 @@ public class TextPic : Text, IPointerClickHandler
         {
             string str = m_collectionMatch_Line[i].Groups[1].Value;
             m_Text = s_Regex_Line.Replace(m_Text, str, 1);
-            // Searching from the end of the previous range keeps repeated words from matching an
+            // Searching from just past the previous range keeps repeated words from matching an
             // earlier occurrence.
             int index = m_Text.IndexOf(str, startIndex);
             int end = index + str.Length - 1;
-            startIndex = end;
+            startIndex = end + 1;
             TxtRenge renge = new TxtRenge(index, end);
             renge.attrs = m_collectionMatch_Line[i].Groups[1].Value;
             m_LineRange.Add(renge);
@@ -270,7 +270,7 @@ public class TextPic : Text, IPointerClickHandler
             m_Text = s_Regex_Btn.Replace(m_Text, str, 1);
             int index = m_Text.IndexOf(str, startIndex);
             int end = index + str.Length - 1;
-            startIndex = end;
+            startIndex = end + 1;
             TxtRenge renge = new TxtRenge(index, end);
             // The button name is carried in attrs and becomes the click name.
             renge.attrs = m_collectionMatch_Button[i].Groups[1].Value;
@@ -287,9 +287,8 @@ public class TextPic : Text, IPointerClickHandler
         {
             for (int i = 0; i < m_collectionMatch_Image.Count; i++)
             {
-                // Each pass replaces every remaining image tag; m_ImageSpace must hold one entry
-                // per tag.
-                m_Text = s_Regex_Image.Replace(m_Text, m_ImageSpace[i]);
+                // Each pass replaces the first remaining image tag with its own filler.
+                m_Text = s_Regex_Image.Replace(m_Text, m_ImageSpace[i], 1);
             }
         }
     }
@@ -599,6 +598,16 @@ public class TextPic : Text, IPointerClickHandler
 
     public void OnPointerClick(PointerEventData eventData)
     {
+        Vector2 lp;
+        RectTransformUtility.ScreenPointToLocalPointInRectangle(rectTransform, eventData.position, eventData.pressEventCamera, out lp);
+        for (int i = 0; i < m_ButtonPool.Count; i++)
+        {
+            if (m_ButtonPool[i].range.Contains(lp) && onClick != null)
+            {
+                onClick(m_ButtonPool[i].btnName);
+                return;
+            }
+        }
     }
 
     public class TxtRenge

@@ -164,6 +164,7 @@ public class UniGifImage : MonoBehaviour
     {
         gifImage = _gifImage;
         m_loop = loop;
+        m_gifTextureIndex = -1;
         IsPlaying = true;
     }
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Runtime.CompilerServices;
 using UnityEngine;
 using Xunit;
 
@@ -76,10 +77,6 @@ public class TestEnv : IDisposable
         try { Directory.Delete(Root, true); } catch (IOException) { }
     }
 
-    static string FindRepoAssets()
-    {
-        for (var d = new DirectoryInfo(AppContext.BaseDirectory); d != null; d = d.Parent)
-            if (File.Exists(Path.Combine(d.FullName, "Assets/StreamingAssets/init.Setting"))) return Path.Combine(d.FullName, "Assets");
-        throw new DirectoryNotFoundException("Assets");
-    }
+    static string FindRepoAssets([CallerFilePath] string thisFile = "") =>
+        Path.GetFullPath(Path.Combine(Path.GetDirectoryName(thisFile), "../../Assets"));
 }

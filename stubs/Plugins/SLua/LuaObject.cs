@@ -200,14 +200,20 @@ namespace SLua
             return true;
         }
 
-        /// <summary>True when the Lua values in slots from..total are exactly as many as t and match them.</summary>
+        /// <summary>True when the Lua values in slots from..total match t; a last array type may also take any
+        /// number of values of its element type, which the binding gathers with checkParams.</summary>
         public static bool matchType(IntPtr l, int total, int from, params Type[] t)
         {
             var st = LuaState.Get(l, out Lua L);
-            if (total - from + 1 != t.Length) return false;
-            for (int i = 0; i < t.Length; i++)
+            int n = t.Length, count = total - from + 1;
+            bool rest = n > 0 && t[n - 1].IsArray;
+            if (count != n && !(rest && count >= n - 1)) return false;
+            for (int i = 0; i < n - 1; i++)
                 if (Score(st, L, from + i, t[i]) == 0) return false;
-            return true;
+            if (n == 0 || (count == n && Score(st, L, total, t[n - 1]) > 0)) return true;
+            for (int i = from + n - 1; rest && i <= total; i++)
+                if (Score(st, L, i, t[n - 1].GetElementType()) == 0) return false;
+            return rest;
         }
 
         /// <summary>True when the Lua value in slot p (of Lua type lt) matches t.</summary>
@@ -313,7 +319,7 @@ namespace SLua
                     break;
                 case LuaType.Function:
                     if (u == typeof(LuaFunction)) return new LuaFunction(st, L, i);
-                    if (typeof(Delegate).IsAssignableFrom(u)) return MakeDelegate(u, new LuaFunction(st, L, i));
+                    if (typeof(Delegate).IsAssignableFrom(u)) return SameDelegate(st, L, i, u);
                     break;
                 case LuaType.UserData:
                     var o = HeldObject(st, L, i);
@@ -404,6 +410,18 @@ namespace SLua
         // ---- delegates around Lua functions ----
 
         static readonly Dictionary<Type, Func<LuaFunction, Delegate>> factories = new();
+        static readonly Dictionary<(LuaState, Type, IntPtr), Delegate> delegates = new();
+
+        /// <summary>The one delegate of type dt for the Lua function at slot i, so a listener added from Lua can be removed with the same function.</summary>
+        static Delegate SameDelegate(LuaState st, Lua L, int i, Type dt)
+        {
+            lock (delegates)
+            {
+                var key = (st, dt, L.ToPointer(i));
+                if (!delegates.TryGetValue(key, out var d)) delegates[key] = d = MakeDelegate(dt, new LuaFunction(st, L, i));
+                return d;
+            }
+        }
         static readonly MethodInfo callMethod = typeof(LuaFunction).GetMethod("call");
         static readonly MethodInfo changeMethod = typeof(LuaObject).GetMethod(nameof(ChangeType), BindingFlags.NonPublic | BindingFlags.Static);
 

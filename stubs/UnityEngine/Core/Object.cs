@@ -185,9 +185,25 @@ namespace UnityEngine
             if (typeof(Transform).IsAssignableFrom(type) && transform != null && transform.GetType() == type) return transform;
             if (type.IsAbstract) throw new ArgumentException("Cannot add an abstract component " + type);
             var c = (Component)Activator.CreateInstance(type, true);
+            FillSerialized(c);
             Attach(c);
             if (activeInHierarchy && c is Behaviour b) b.OnActivated();
             return c;
+        }
+
+        // The engine's serializer leaves no serialized string, array, list or [Serializable] class field null.
+        static void FillSerialized(object o)
+        {
+            for (var t = o.GetType(); t != null && t.Assembly != typeof(Object).Assembly; t = t.BaseType)
+                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if ((!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) || f.IsNotSerialized || f.IsInitOnly || f.GetValue(o) != null) continue;
+                    var ft = f.FieldType;
+                    if (ft == typeof(string)) f.SetValue(o, "");
+                    else if (ft.IsArray && ft.GetArrayRank() == 1) f.SetValue(o, Array.CreateInstance(ft.GetElementType(), 0));
+                    else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(o, Activator.CreateInstance(ft));
+                    else if (ft.IsClass && ft.IsSerializable && !typeof(Object).IsAssignableFrom(ft) && !typeof(Delegate).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null) f.SetValue(o, Activator.CreateInstance(ft));
+                }
         }
 
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));

@@ -48,6 +48,8 @@ namespace UnityEngine.EventSystems
         public GameObject pointerEnter { get; set; }
         public GameObject pointerPress { get; set; }
         public RaycastResult pointerCurrentRaycast { get; set; }
+        /// <summary>The camera of the raycaster that found the pressed object (null for an overlay canvas).</summary>
+        public Camera pressEventCamera => pointerCurrentRaycast.module != null ? pointerCurrentRaycast.module.eventCamera : null;
         public bool eligibleForClick { get; set; }
         public Vector2 position { get; set; }
         public Vector2 delta { get; set; }
