@@ -35,16 +35,12 @@ namespace UnityEngine
         public override string ToString() => text;
     }
 
-    /// <summary>Runs polls from the frame loop (a Host timer that fires every Host.Step) until each says it is done.</summary>
+    /// <summary>Runs polls from the frame loop (at the end of every Host.Step) until each says it is done.</summary>
     internal static class AssetLoop
     {
         static readonly List<Func<bool>> s_Pending = new List<Func<bool>>();
-        static readonly Host.Timer s_Timer = new Host.Timer { at = float.NegativeInfinity, repeat = float.Epsilon, action = Run, name = "AssetLoop" };
-        internal static void Add(Func<bool> poll)
-        {
-            s_Pending.Add(poll);
-            if (!Host.s_Timers.Contains(s_Timer)) Host.s_Timers.Add(s_Timer);
-        }
+        static AssetLoop() { Host.s_EndOfFrame += Run; }
+        internal static void Add(Func<bool> poll) => s_Pending.Add(poll);
         static void Run()
         {
             foreach (var p in s_Pending.ToArray())
@@ -53,7 +49,6 @@ namespace UnityEngine
                 try { done = p(); } catch (Exception e) { Debug.LogException(e); done = true; }
                 if (done) s_Pending.Remove(p);
             }
-            if (s_Pending.Count == 0) Host.s_Timers.Remove(s_Timer);
         }
     }
 

@@ -11,7 +11,7 @@ namespace UnityEngine
 {
     public static class Host
     {
-        internal class Timer { public float at, repeat = -1; public Action action; public MonoBehaviour owner; public string name; }
+        internal class Timer { public float at; public Action action; public MonoBehaviour owner; }
         internal static readonly List<Behaviour> s_Behaviours = new List<Behaviour>();
         internal static readonly List<Object> s_PendingDestroy = new List<Object>();
         internal static readonly List<Timer> s_Timers = new List<Timer>();
@@ -81,7 +81,7 @@ namespace UnityEngine
             {
                 if (t.at > Time.time + 1e-5f || !s_Timers.Contains(t)) continue;
                 if (t.owner != null && t.owner.m_Destroyed) { s_Timers.Remove(t); continue; }
-                if (t.repeat > 0) t.at += t.repeat; else s_Timers.Remove(t);
+                s_Timers.Remove(t);
                 try { t.action(); } catch (Exception e) { Debug.LogException(e); }
             }
         }
@@ -122,20 +122,12 @@ namespace UnityEngine
             var m = GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
             return StartCoroutine((IEnumerator)m.Invoke(this, null));
         }
-        public void StopCoroutine(Coroutine c) { if (c != null && c.owner == this) c.Stop(); }
-        public void StopCoroutine(IEnumerator routine) { foreach (var c in Host.s_Coroutines.ToArray()) if (c.owner == this && c.stack.Contains(routine)) c.Stop(); }
         public void StopAllCoroutines() { foreach (var c in Host.s_Coroutines.ToArray()) if (c.owner == this) c.Stop(); }
 
-        public void Invoke(string methodName, float time) => AddTimer(methodName, time, -1);
-        public void InvokeRepeating(string methodName, float time, float repeatRate) => AddTimer(methodName, time, repeatRate);
-        void AddTimer(string methodName, float time, float repeat)
+        public void Invoke(string methodName, float time)
         {
-            Host.s_Timers.Add(new Host.Timer { at = Time.time + time, repeat = repeat, owner = this, name = methodName, action = () => Host.Send(this, methodName) });
+            Host.s_Timers.Add(new Host.Timer { at = Time.time + time, owner = this, action = () => Host.Send(this, methodName) });
         }
-        public void CancelInvoke() => Host.s_Timers.RemoveAll(t => t.owner == this);
-        public void CancelInvoke(string methodName) => Host.s_Timers.RemoveAll(t => t.owner == this && t.name == methodName);
-        public bool IsInvoking(string methodName) => Host.s_Timers.Any(t => t.owner == this && t.name == methodName);
-        public bool IsInvoking() => Host.s_Timers.Any(t => t.owner == this);
         public static void print(object message) => Debug.Log(message);
     }
 
@@ -215,18 +207,11 @@ namespace UnityEngine
             get { if (m_End < 0) m_End = Time.realtimeSinceStartup + waitTime; return Time.realtimeSinceStartup < m_End; }
         }
     }
-    public class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> m_Predicate;
-        public WaitUntil(Func<bool> predicate) { m_Predicate = predicate; }
-        public override bool keepWaiting => !m_Predicate();
-    }
 
     public class AsyncOperation : YieldInstruction
     {
         public virtual bool isDone { get; internal set; }
         public virtual float progress => isDone ? 1f : 0f;
-        public bool allowSceneActivation { get; set; } = true;
         public event Action<AsyncOperation> completed;
         internal void Complete() { isDone = true; completed?.Invoke(this); }
     }
@@ -235,16 +220,14 @@ namespace UnityEngine
     {
         public static float time { get; private set; }
         public static float deltaTime { get; private set; }
-        public static float unscaledTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
         public static float realtimeSinceStartup { get; private set; }
         public static float timeSinceLevelLoad => time;
-        public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float timeScale { get; set; } = 1f;
         public static int frameCount => Host.frameCount;
         internal static void Advance(float dt)
         {
-            unscaledDeltaTime = dt; unscaledTime += dt; realtimeSinceStartup += dt;
+            unscaledDeltaTime = dt; realtimeSinceStartup += dt;
             deltaTime = dt * timeScale; time += deltaTime;
         }
     }

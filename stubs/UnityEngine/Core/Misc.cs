@@ -8,12 +8,9 @@ namespace UnityEngine
 {
     public enum LogType { Error, Assert, Warning, Log, Exception }
     public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17 }
-    public enum SystemLanguage { Chinese = 6, English = 10, ChineseSimplified = 40, ChineseTraditional = 41, Unknown = 42 }
-    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
 
     public static class Debug
     {
-        public static bool isDebugBuild => true;
         public static event Action<string, LogType> logged;
         static void Write(LogType type, object message)
         {
@@ -25,8 +22,6 @@ namespace UnityEngine
         public static void Log(object message, Object context) => Write(LogType.Log, message);
         public static void LogWarning(object message) => Write(LogType.Warning, message);
         public static void LogError(object message) => Write(LogType.Error, message);
-        public static void LogFormat(string format, params object[] args) => Write(LogType.Log, string.Format(format, args));
-        public static void LogErrorFormat(string format, params object[] args) => Write(LogType.Error, string.Format(format, args));
         public static void LogException(Exception e) => Write(LogType.Exception, e);
         public static void Assert(bool condition, object message = null) { if (!condition) Write(LogType.Assert, message ?? "Assertion failed"); }
     }
@@ -52,18 +47,8 @@ namespace UnityEngine
         }
         public static bool isPlaying { get; set; } = true;
         public static bool isEditor => false;
-        public static bool isMobilePlatform => platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer;
         public static RuntimePlatform platform { get; set; } = RuntimePlatform.LinuxPlayer;
         public static string version { get; set; } = "1.0";
-        public static string identifier { get; set; } = "com.game.client";
-        public static string productName { get; set; } = "Game";
-        public static int targetFrameRate { get; set; } = 30;
-        public static bool runInBackground { get; set; }
-        public static SystemLanguage systemLanguage => SystemLanguage.ChineseSimplified;
-        public static NetworkReachability internetReachability => NetworkReachability.ReachableViaLocalAreaNetwork;
-        public static event Action<string, string, LogType> logMessageReceived;
-        internal static void RaiseLog(string m, LogType t) => logMessageReceived?.Invoke(m, "", t);
-        public static void OpenURL(string url) => Debug.Log("OpenURL: " + url);
         public static void Quit() => Debug.Log("Application.Quit");
     }
 
@@ -99,7 +84,6 @@ namespace UnityEngine
         public static void SetInt(string key, int value) => Set(key, value.ToString());
         public static float GetFloat(string key, float defaultValue = 0) => Values.TryGetValue(key, out var v) && float.TryParse(v, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var f) ? f : defaultValue;
         public static void SetFloat(string key, float value) => Set(key, value.ToString(System.Globalization.CultureInfo.InvariantCulture));
-        public static bool HasKey(string key) => Values.ContainsKey(key);
         public static void DeleteKey(string key) { Values.Remove(key); Save(); }
         public static void DeleteAll() { Values.Clear(); Save(); }
     }
@@ -108,23 +92,14 @@ namespace UnityEngine
     {
         public static int width { get; set; } = 1280;
         public static int height { get; set; } = 720;
-        public static float dpi => 96f;
-        public static bool fullScreen { get; set; }
-        public static int sleepTimeout { get; set; }
     }
 
-    public enum KeyCode { None = 0, Return = 13, Escape = 27, Space = 32, Mouse0 = 323 }
 
     /// <summary>Input is a device: the stand-in reports no touches and no keys unless the host sets them.</summary>
     public static class Input
     {
         public static int touchCount { get; set; }
-        public static Vector3 mousePosition { get; set; }
         public static bool GetMouseButtonDown(int button) => false;
-        public static bool GetMouseButton(int button) => false;
-        public static bool GetMouseButtonUp(int button) => false;
-        public static bool GetKeyDown(KeyCode key) => false;
-        public static bool GetKey(KeyCode key) => false;
     }
 
     /// <summary>The system clipboard stand-in: a string held in memory.</summary>
@@ -133,22 +108,12 @@ namespace UnityEngine
         public static string systemCopyBuffer { get; set; } = "";
     }
 
-    public static class SystemInfo
-    {
-        public static string deviceUniqueIdentifier => Environment.MachineName;
-        public static string deviceModel => "Stand-in";
-        public static string operatingSystem => Environment.OSVersion.ToString();
-        public static float batteryLevel => -1f;
-    }
 
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public sealed class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class TooltipAttribute : Attribute { public TooltipAttribute(string t) { } }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class HeaderAttribute : Attribute { public HeaderAttribute(string t) { } }
     [AttributeUsage(AttributeTargets.Method, AllowMultiple = true)] public sealed class ContextMenu : Attribute { public ContextMenu(string itemName) { } }
     [AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
-    [AttributeUsage(AttributeTargets.Class)] public sealed class DisallowMultipleComponent : Attribute { }
     [AttributeUsage(AttributeTargets.Class)] public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } public AddComponentMenu(string menuName, int order) { } }
 }
 

@@ -6,7 +6,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum Space { World, Self }
 
     public class Transform : Component, IEnumerable
     {
@@ -15,7 +14,6 @@ namespace UnityEngine
         internal Vector3 m_LocalPosition;
         Quaternion m_LocalRotation = Quaternion.identity;
         Vector3 m_LocalScale = Vector3.one;
-        public bool hasChanged { get; set; }
 
         internal Transform() { }
 
@@ -69,7 +67,6 @@ namespace UnityEngine
         }
         public void SetAsFirstSibling() => SetSiblingIndex(0);
         public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-        public void DetachChildren() { foreach (var c in m_Children.ToArray()) c.SetParent(null); }
         public Transform Find(string n)
         {
             if (string.IsNullOrEmpty(n)) return this;
@@ -108,19 +105,11 @@ namespace UnityEngine
             var v = Quaternion.Inverse(rotation) * (p - position);
             return new Vector3(Div(v.x, s.x), Div(v.y, s.y), Div(v.z, s.z));
         }
-        public Vector3 TransformDirection(Vector3 d) => rotation * d;
-        public Vector3 right => rotation * Vector3.right;
-        public Vector3 up => rotation * Vector3.up;
-        public Vector3 forward => rotation * Vector3.forward;
-        public void Translate(Vector3 d) => localPosition += d;
-        public void Rotate(Vector3 euler) => m_LocalRotation = m_LocalRotation * Quaternion.Euler(euler);
-        public void LookAt(Vector3 p) { }
     }
 
     public class RectTransform : Transform
     {
         public enum Axis { Horizontal, Vertical }
-        public enum Edge { Left, Right, Top, Bottom }
         Vector2 m_AnchorMin = new Vector2(0.5f, 0.5f), m_AnchorMax = new Vector2(0.5f, 0.5f), m_Pivot = new Vector2(0.5f, 0.5f);
         Vector2 m_SizeDelta = new Vector2(100, 100), m_AnchoredPosition;
 
@@ -198,24 +187,6 @@ namespace UnityEngine
                 Changed();
             }
         }
-        public void SetSizeWithCurrentAnchors(Axis axis, float size)
-        {
-            int i = (int)axis;
-            var s = m_SizeDelta;
-            s[i] = size - ParentRect.size[i] * (m_AnchorMax[i] - m_AnchorMin[i]);
-            sizeDelta = s;
-        }
-        public void SetInsetAndSizeFromParentEdge(Edge edge, float inset, float size)
-        {
-            int axis = edge == Edge.Top || edge == Edge.Bottom ? 1 : 0;
-            bool end = edge == Edge.Top || edge == Edge.Right;
-            var amin = m_AnchorMin; var amax = m_AnchorMax; amin[axis] = amax[axis] = end ? 1 : 0;
-            m_AnchorMin = amin; m_AnchorMax = amax;
-            var s = m_SizeDelta; s[axis] = size; m_SizeDelta = s;
-            var p = m_AnchoredPosition; p[axis] = end ? -inset - size * (1 - m_Pivot[axis]) : inset + size * m_Pivot[axis];
-            m_AnchoredPosition = p;
-            Changed();
-        }
         public void GetWorldCorners(Vector3[] corners)
         {
             var r = rect;
@@ -224,12 +195,5 @@ namespace UnityEngine
             corners[2] = TransformPoint(new Vector3(r.xMax, r.yMax));
             corners[3] = TransformPoint(new Vector3(r.xMax, r.yMin));
         }
-        public void GetLocalCorners(Vector3[] corners)
-        {
-            var r = rect;
-            corners[0] = new Vector3(r.xMin, r.yMin); corners[1] = new Vector3(r.xMin, r.yMax);
-            corners[2] = new Vector3(r.xMax, r.yMax); corners[3] = new Vector3(r.xMax, r.yMin);
-        }
-        public void ForceUpdateRectTransforms() { }
     }
 }

@@ -11,7 +11,7 @@ namespace UnityEngine
 {
     public enum RenderMode { ScreenSpaceOverlay = 0, ScreenSpaceCamera = 1, WorldSpace = 2 }
 
-    [RequireComponent(typeof(RectTransform)), DisallowMultipleComponent]
+    [RequireComponent(typeof(RectTransform))]
     public sealed class Canvas : Behaviour
     {
         static Material s_DefaultMaterial;
@@ -127,7 +127,7 @@ namespace UnityEngine
 namespace UnityEngine.UI
 {
     /// <summary>Sets the root Canvas's scaleFactor from the screen size (on enable and every frame).</summary>
-    [RequireComponent(typeof(Canvas)), ExecuteInEditMode, DisallowMultipleComponent]
+    [RequireComponent(typeof(Canvas)), ExecuteInEditMode]
     public class CanvasScaler : UIBehaviour
     {
         public enum ScaleMode { ConstantPixelSize, ScaleWithScreenSize, ConstantPhysicalSize }
@@ -166,7 +166,6 @@ namespace UnityEngine.UI
                     default: s = Mathf.Pow(2f, Mathf.Lerp(Mathf.Log(rw, 2f), Mathf.Log(rh, 2f), m_MatchWidthOrHeight)); break;
                 }
             }
-            else if (m_UiScaleMode == ScaleMode.ConstantPhysicalSize) s = Screen.dpi / 96f;
             c.referencePixelsPerUnit = m_ReferencePixelsPerUnit;
             c.scaleFactor = s;
         }

@@ -9,7 +9,6 @@ using UnityEngine.Events;
 
 namespace UnityEngine.UI
 {
-    [DisallowMultipleComponent]
     public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler, ISelectHandler, IDeselectHandler
     {
         [SerializeField] bool m_Interactable = true;
@@ -95,7 +94,6 @@ namespace UnityEngine.UI
         public virtual void OnSubmit(BaseEventData eventData) => InternalToggle();
     }
 
-    [DisallowMultipleComponent]
     public class ToggleGroup : UIBehaviour
     {
         [SerializeField] bool m_AllowSwitchOff;
@@ -180,7 +178,7 @@ namespace UnityEngine.UI
 
     /// <summary>Moves content (unrestricted) by drags (the pointer's move in the viewport) and scrolls;
     /// onValueChanged gets normalizedPosition whenever content moves.</summary>
-    [DisallowMultipleComponent, RequireComponent(typeof(RectTransform))]
+    [RequireComponent(typeof(RectTransform))]
     public class ScrollRect : UIBehaviour, IBeginDragHandler, IEndDragHandler, IDragHandler, IScrollHandler
     {
         [Serializable] public class ScrollRectEvent : UnityEvent<Vector2> { }

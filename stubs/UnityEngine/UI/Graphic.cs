@@ -85,7 +85,7 @@ namespace UnityEngine.UI
         }
     }
 
-    [DisallowMultipleComponent, RequireComponent(typeof(RectTransform))]
+    [RequireComponent(typeof(RectTransform))]
     public abstract class Graphic : UIBehaviour
     {
         static readonly List<Graphic> s_Dirty = new List<Graphic>();
