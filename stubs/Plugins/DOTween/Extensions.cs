@@ -1,5 +1,5 @@
 // Stand-in for DOTween's extension methods: tween settings (SetEase, SetLoops, OnComplete...),
-// tween control (Kill, Complete, Pause...), Sequence building and the shortcuts on Transform,
+// Kill on a tween, Sequence building and the shortcuts on Transform,
 // RectTransform and UI Graphic (DOMove, DOLocalRotate, DOShakePosition, DOPath, DOColor...).
 using System;
 using DG.Tweening.Core;
@@ -15,65 +15,17 @@ namespace DG.Tweening
         public static T SetEase<T>(this T t, Ease ease) where T : Tween { t.ease = ease; return t; }
         public static T SetLoops<T>(this T t, int loops) where T : Tween { t.loops = loops == 0 ? 1 : loops; return t; }
         public static T SetLoops<T>(this T t, int loops, LoopType loopType) where T : Tween { t.loopType = loopType; return t.SetLoops(loops); }
-        public static T SetDelay<T>(this T t, float delay) where T : Tween { t.delay = t.delayLeft = delay; return t; }
-        public static T SetRelative<T>(this T t, bool isRelative = true) where T : Tween { t.relative = isRelative; return t; }
-        public static T SetAutoKill<T>(this T t, bool autoKillOnCompletion = true) where T : Tween { t.autoKill = autoKillOnCompletion; return t; }
-        public static T SetUpdate<T>(this T t, bool isIndependentUpdate) where T : Tween { t.unscaled = isIndependentUpdate; return t; }
-        public static T SetId<T>(this T t, object id) where T : Tween { t.id = id; return t; }
-        public static T SetTarget<T>(this T t, object target) where T : Tween { t.target = target; return t; }
-        public static T OnStart<T>(this T t, TweenCallback action) where T : Tween { t.onStart = action; return t; }
         public static T OnUpdate<T>(this T t, TweenCallback action) where T : Tween { t.onUpdate = action; return t; }
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { t.onComplete = action; return t; }
-        public static T OnKill<T>(this T t, TweenCallback action) where T : Tween { t.onKill = action; return t; }
-        public static T OnStepComplete<T>(this T t, TweenCallback action) where T : Tween { t.onStepComplete = action; return t; }
 
         public static Sequence Append(this Sequence s, Tween t) { float at = s.duration; s.Add(at, t); s.lastAppendAt = at; return s; }
         public static Sequence Join(this Sequence s, Tween t) { s.Add(s.lastAppendAt, t); return s; }
-        public static Sequence Insert(this Sequence s, float atPosition, Tween t) { s.Add(atPosition, t); return s; }
         public static Sequence AppendInterval(this Sequence s, float interval) { s.lastAppendAt = s.duration; s.duration += interval; return s; }
-        public static Sequence AppendCallback(this Sequence s, TweenCallback callback) { s.callbacks.Add((s.duration, callback)); return s; }
-        public static Sequence Prepend(this Sequence s, Tween t)
-        {
-            if (t == null || !t.active || t.parent != null) return s;
-            float shift = t.delay + t.FullDuration;
-            for (int i = 0; i < s.items.Count; i++) s.items[i] = (s.items[i].at + shift, s.items[i].tween);
-            for (int i = 0; i < s.callbacks.Count; i++) s.callbacks[i] = (s.callbacks[i].at + shift, s.callbacks[i].cb);
-            s.duration += shift; s.lastAppendAt += shift;
-            s.Add(0f, t);
-            s.items.Insert(0, s.items[s.items.Count - 1]); s.items.RemoveAt(s.items.Count - 1);
-            return s;
-        }
     }
 
     public static class TweenExtensions
     {
-        public static void Kill(this Tween t, bool complete = false) => t?.Kill(complete);
-        public static void Complete(this Tween t) => t?.Complete(true);
-        public static void Complete(this Tween t, bool withCallbacks) => t?.Complete(withCallbacks);
-        public static T Pause<T>(this T t) where T : Tween { if (t != null && t.active && t.playing) { t.playing = false; Tween.Call(t.onPause); } return t; }
-        public static T Play<T>(this T t) where T : Tween { if (t != null && t.active && !t.playing) { t.playing = true; Tween.Call(t.onPlay); } return t; }
-        public static void Restart(this Tween t, bool includeDelay = true)
-        {
-            if (t == null || !t.active) return;
-            t.Rewind(); if (!includeDelay) t.delayLeft = 0f;
-            t.playing = true;
-        }
-        public static void Rewind(this Tween t, bool includeDelay = true)
-        {
-            if (t == null || !t.active) return;
-            t.Rewind(); if (!includeDelay) t.delayLeft = 0f;
-            t.playing = false; Tween.Call(t.onRewind);
-        }
-        public static bool IsActive(this Tween t) => t != null && t.active;
-        public static bool IsPlaying(this Tween t) => t != null && t.active && t.playing && !t.completed;
-        public static bool IsComplete(this Tween t) => t != null && t.completed;
-        public static float Duration(this Tween t, bool includeLoops = true) => t == null ? 0f : includeLoops ? t.FullDuration : t.duration;
-        public static float Elapsed(this Tween t, bool includeLoops = true)
-        {
-            if (t == null) return 0f;
-            if (includeLoops || t.duration <= 0f) return t.pos;
-            return t.completed ? t.duration : t.pos - t.completedLoops * t.duration;
-        }
+        public static void Kill(this Tween t) => t?.Kill(false);
     }
 
     public static class ShortcutExtensions
@@ -93,13 +45,13 @@ namespace DG.Tweening
             return t;
         }
 
-        public static Tweener DOMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
+        public static Tweener DOMove(this Transform target, Vector3 endValue, float duration, bool snapping)
             => Vec3(target, () => target.position, v => target.position = v, endValue, duration, snapping);
         public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
             => Vec3(target, () => target.localPosition, v => target.localPosition = v, endValue, duration, snapping);
         public static Tweener DOScale(this Transform target, Vector3 endValue, float duration)
             => Vec3(target, () => target.localScale, v => target.localScale = v, endValue, duration, false);
-        public static Tweener DOAnchorPos(this RectTransform target, Vector2 endValue, float duration, bool snapping = false)
+        public static Tweener DOAnchorPos(this RectTransform target, Vector2 endValue, float duration, bool snapping)
             => Vec2(target, () => target.anchoredPosition, v => target.anchoredPosition = v, endValue, duration, snapping);
         public static Tweener DOSizeDelta(this RectTransform target, Vector2 endValue, float duration, bool snapping = false)
             => Vec2(target, () => target.sizeDelta, v => target.sizeDelta = v, endValue, duration, snapping);
@@ -109,36 +61,34 @@ namespace DG.Tweening
         public static Tweener DOFade(this Graphic target, float endValue, float duration)
             => new ValueTweener<float>(() => target.color.a, a => { var c = target.color; c.a = a; target.color = c; }, endValue, duration) { target = target };
 
-        /// <summary>Rotates localRotation: Fast takes the shortest way per axis, FastBeyond360 turns the full
-        /// euler difference, LocalAxisAdd/WorldAxisAdd rotate by endValue around local/parent axes.</summary>
+        /// <summary>Rotates localRotation: Fast takes the shortest way per axis, LocalAxisAdd rotates by
+        /// endValue around the local axes.</summary>
         public static Tweener DOLocalRotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
         {
             Vector3 from = default(Vector3);
             Quaternion startRot = Quaternion.identity;
             return new FuncTweener(target, duration, tw => { from = target.localEulerAngles; startRot = target.localRotation; }, (tw, e, inc) =>
             {
-                if (mode == RotateMode.LocalAxisAdd || mode == RotateMode.WorldAxisAdd)
+                if (mode == RotateMode.LocalAxisAdd)
                 {
-                    var add = Quaternion.Euler(endValue * (e + inc));
-                    target.localRotation = mode == RotateMode.LocalAxisAdd ? startRot * add : add * startRot;
+                    target.localRotation = startRot * Quaternion.Euler(endValue * (e + inc));
                     return;
                 }
-                Vector3 to = tw.relative ? from + endValue : endValue;
-                if (mode == RotateMode.Fast && !tw.relative)
-                    for (int i = 0; i < 3; i++)
-                    {
-                        float d = (to[i] - from[i]) % 360f;
-                        if (d > 180f) d -= 360f; else if (d < -180f) d += 360f;
-                        to[i] = from[i] + d;
-                    }
+                Vector3 to = endValue;
+                for (int i = 0; i < 3; i++)
+                {
+                    float d = (to[i] - from[i]) % 360f;
+                    if (d > 180f) d -= 360f; else if (d < -180f) d += 360f;
+                    to[i] = from[i] + d;
+                }
                 target.localRotation = Quaternion.Euler(from + (to - from) * (e + inc));
             });
         }
 
         /// <summary>Shakes localPosition through (vibrato * duration) random points, each roughly opposite the
         /// previous one (within randomness degrees), shrinking when fadeOut, and ends at the start position.</summary>
-        public static Tweener DOShakePosition(this Transform target, float duration, Vector3 strength, int vibrato = 10,
-                                              float randomness = 90, bool snapping = false, bool fadeOut = true)
+        public static Tweener DOShakePosition(this Transform target, float duration, Vector3 strength, int vibrato,
+                                              float randomness, bool snapping, bool fadeOut)
         {
             Vector3 origin = default(Vector3);
             Vector3[] pts = null;
@@ -168,12 +118,12 @@ namespace DG.Tweening
             return t.SetEase(Ease.Linear);
         }
 
-        public static Tweener DOPath(this Transform target, Vector3[] path, float duration, PathType pathType = PathType.Linear,
-                                     PathMode pathMode = PathMode.Full3D, int resolution = 10, Color? gizmoColor = null)
+        public static Tweener DOPath(this Transform target, Vector3[] path, float duration, PathType pathType,
+                                     PathMode pathMode, int resolution, Color? gizmoColor)
             => PathTween(target, () => target.position, v => target.position = v, path, duration, pathType, resolution);
 
-        public static Tweener DOLocalPath(this Transform target, Vector3[] path, float duration, PathType pathType = PathType.Linear,
-                                          PathMode pathMode = PathMode.Full3D, int resolution = 10, Color? gizmoColor = null)
+        public static Tweener DOLocalPath(this Transform target, Vector3[] path, float duration, PathType pathType,
+                                          PathMode pathMode, int resolution, Color? gizmoColor)
             => PathTween(target, () => target.localPosition, v => target.localPosition = v, path, duration, pathType, resolution);
 
         // Moves from the current position through every waypoint at constant speed. pathMode only sets
@@ -182,21 +132,18 @@ namespace DG.Tweening
                                  PathType type, int resolution)
         {
             Path p = null;
-            Vector3 start = default(Vector3);
             return new FuncTweener(target, duration, tw =>
             {
-                start = get();
                 var all = new Vector3[wps.Length + 1];
-                all[0] = start; Array.Copy(wps, 0, all, 1, wps.Length);
+                all[0] = get(); Array.Copy(wps, 0, all, 1, wps.Length);
                 p = new Path(type, all, resolution);
             }, (tw, e, inc) =>
             {
-                var offset = tw.relative ? start - p.wps[0] : Vector3.zero;
-                set(p.GetPoint(e) + offset + (p.wps[p.wps.Length - 1] - p.wps[0]) * inc);
+                set(p.GetPoint(e) + (p.wps[p.wps.Length - 1] - p.wps[0]) * inc);
             });
         }
 
         public static int DOKill(this Component target, bool complete = false) => DOTween.Kill(target, complete);
-        public static int DOComplete(this Component target, bool withCallbacks = false) => DOTween.Complete(target, withCallbacks);
+        public static int DOComplete(this Component target, bool withCallbacks) => DOTween.Complete(target, withCallbacks);
     }
 }

@@ -7,7 +7,6 @@ namespace DG.Tweening.Plugins.Options
 {
     public struct VectorOptions
     {
-        public bool snapping;
         public static Vector3 Snap(Vector3 v) => new Vector3((float)Math.Round(v.x), (float)Math.Round(v.y), (float)Math.Round(v.z));
         public static Vector2 Snap(Vector2 v) => new Vector2((float)Math.Round(v.x), (float)Math.Round(v.y));
     }

@@ -23,22 +23,19 @@ namespace DG.Tweening
         InBounce, OutBounce, InOutBounce
     }
     public enum LoopType { Restart, Yoyo, Incremental }
-    public enum RotateMode { Fast, FastBeyond360, WorldAxisAdd, LocalAxisAdd }
+    public enum RotateMode { Fast, LocalAxisAdd }
     public enum PathType { Linear, CatmullRom }
     public enum PathMode { Ignore, Full3D, TopDown2D, Sidescroller2D }
 
     public abstract class Tween
     {
         public object target;
-        public object id;
-        public float timeScale = 1f;
-        public TweenCallback onPlay, onPause, onRewind, onUpdate, onStepComplete, onComplete, onKill;
-        internal TweenCallback onStart;
-        internal float duration, delay, delayLeft, pos;
-        internal int loops = 1, completedLoops;
+        public TweenCallback onUpdate, onComplete;
+        internal float duration, pos;
+        internal int loops = 1;
         internal LoopType loopType;
         internal Ease ease = Ease.Unset;
-        internal bool autoKill = true, unscaled, relative, active = true, playing = true, started, completed, startupDone;
+        internal bool active = true, started, completed, startupDone;
         internal Sequence parent;
 
         // Length of all loops (infinite loops: infinity; inside a Sequence they count once).
@@ -52,25 +49,25 @@ namespace DG.Tweening
             try { cb(); } catch (Exception e) { Debug.LogException(e); }
         }
 
-        // Moves to position p (0..FullDuration, loops included, delay excluded), applies the value and fires callbacks.
+        // Moves to position p (0..FullDuration, loops included), applies the value and fires callbacks.
+        // Ease.Unset (0 from Lua) eases with DOTween's default, OutQuad.
         internal void Goto(float p, bool callbacks = true)
         {
             if (!active) return;
             if (!startupDone) { startupDone = true; Startup(); }
-            if (!started) { started = true; if (callbacks) Call(onStart); }
+            started = true;
             float full = FullDuration;
             p = Math.Max(0f, Math.Min(p, full));
-            int prev = completedLoops, loop;
+            int loop;
             float frac;
-            if (duration <= 0f) { loop = Math.Max(0, loops - 1); frac = 1f; completedLoops = Math.Max(1, loops); }
-            else if (p >= full) { loop = (int)Math.Round(full / duration) - 1; frac = 1f; completedLoops = loop + 1; }
-            else { loop = (int)(p / duration); frac = (p - loop * duration) / duration; completedLoops = loop; }
+            if (duration <= 0f) { loop = Math.Max(0, loops - 1); frac = 1f; }
+            else if (p >= full) { loop = (int)Math.Round(full / duration) - 1; frac = 1f; }
+            else { loop = (int)(p / duration); frac = (p - loop * duration) / duration; }
             pos = p;
             if (loopType == LoopType.Yoyo && loop % 2 == 1) frac = 1f - frac;
-            Apply(EaseCurve.Evaluate(ease == Ease.Unset ? DOTween.defaultEaseType : ease, frac), loop);
+            Apply(EaseCurve.Evaluate(ease == Ease.Unset ? Ease.OutQuad : ease, frac), loop);
             if (!active) return;
             if (callbacks) Call(onUpdate);
-            if (callbacks) for (int i = prev; i < completedLoops && active; i++) Call(onStepComplete);
             bool done = p >= full;
             if (done && !completed) { completed = true; if (callbacks && active) Call(onComplete); }
             else if (!done) completed = false;
@@ -79,35 +76,24 @@ namespace DG.Tweening
         // One frame for a top-level tween.
         internal void Update(float dt)
         {
-            if (!active || !playing || parent != null) return;
-            if (delayLeft > 0f) { delayLeft -= dt; if (delayLeft > 0f) return; dt = -delayLeft; delayLeft = 0f; }
-            Goto(pos + dt * timeScale);
-            if (completed && active) { if (autoKill) Kill(false); else playing = false; }
+            if (!active || parent != null) return;
+            Goto(pos + dt);
+            if (completed && active) Kill(false);
         }
 
         internal void Kill(bool complete)
         {
             if (!active) return;
             if (complete) Complete(true);
-            if (!active) return;
             active = false;
-            Call(onKill);
         }
 
         internal void Complete(bool withCallbacks)
         {
             if (!active || FullDuration == float.PositiveInfinity) return;
-            delayLeft = 0f;
             Goto(FullDuration, withCallbacks);
             if (!withCallbacks) completed = true;
-            if (parent == null && active) { if (autoKill) Kill(false); else playing = false; }
-        }
-
-        internal void Rewind()
-        {
-            if (!active) return;
-            if (started) Goto(0f, false);
-            pos = 0f; completedLoops = 0; completed = false; delayLeft = delay;
+            if (parent == null && active) Kill(false);
         }
     }
 
@@ -149,7 +135,7 @@ namespace DG.Tweening
 
         internal override void Apply(float eased, int loop)
         {
-            T to = relative ? Ops<T>.Add(start, end) : end, from = start;
+            T to = end, from = start;
             if (loopType == LoopType.Incremental && loop > 0)
             {
                 T diff = Ops<T>.Sub(to, from);
@@ -179,7 +165,6 @@ namespace DG.Tweening
     public sealed class Sequence : Tween
     {
         internal readonly List<(float at, Tween tween)> items = new List<(float, Tween)>();
-        internal readonly List<(float at, TweenCallback cb)> callbacks = new List<(float, TweenCallback)>();
         internal float lastAppendAt;
         float lastTime = -1f;
         int lastLoop;
@@ -191,7 +176,7 @@ namespace DG.Tweening
             if (t == null || !t.active || t.parent != null) return;
             t.parent = this; t.startupDone = false; t.started = false;
             items.Add((at, t));
-            duration = Math.Max(duration, at + t.delay + t.FullDuration);
+            duration = Math.Max(duration, at + t.FullDuration);
         }
 
         internal override void Apply(float eased, int loop)
@@ -209,38 +194,31 @@ namespace DG.Tweening
         void MoveTo(float tt)
         {
             if (tt >= lastTime)
-            {
-                var cbs = callbacks.ToArray();
-                foreach (var c in cbs) if (c.at > lastTime && c.at <= tt) { Call(c.cb); if (!active) return; }
                 foreach (var it in items.ToArray())
                 {
-                    float lt = tt - it.at - it.tween.delay;
+                    float lt = tt - it.at;
                     if (lt > 0f || (lt == 0f && it.tween.duration <= 0f) || it.tween.started) it.tween.Goto(lt);
                     if (!active) return;
                 }
-            }
             else
                 for (int i = items.Count - 1; i >= 0; i--)
-                    if (items[i].tween.started) items[i].tween.Goto(tt - items[i].at - items[i].tween.delay);
+                    if (items[i].tween.started) items[i].tween.Goto(tt - items[i].at);
             lastTime = tt <= 0f ? -1f : tt;
         }
     }
 
     internal sealed class DOTweenComponent : MonoBehaviour
     {
-        void Update() => DOTween.Tick(Time.deltaTime, Time.unscaledDeltaTime);
+        void Update() => DOTween.Tick(Time.deltaTime);
     }
 
     public static class DOTween
     {
-        public static Ease defaultEaseType = Ease.OutQuad;
-        public static bool defaultAutoKill = true;
         static readonly List<Tween> s_Tweens = new List<Tween>();
         static DOTweenComponent s_Component;
 
         internal static void Register(Tween t)
         {
-            t.autoKill = defaultAutoKill;
             s_Tweens.Add(t);
             if (s_Component == null)
             {
@@ -251,13 +229,13 @@ namespace DG.Tweening
         }
 
         // Advances every top-level tween; tweens whose Unity target was destroyed are killed quietly.
-        internal static void Tick(float dt, float unscaledDt)
+        internal static void Tick(float dt)
         {
             foreach (var t in s_Tweens.ToArray())
             {
                 if (!t.active || t.parent != null) continue;
                 if (t.target is UnityEngine.Object o && o == null) { t.active = false; continue; }
-                t.Update(t.unscaled ? unscaledDt : dt);
+                t.Update(dt);
             }
             s_Tweens.RemoveAll(t => !t.active || t.parent != null);
         }
@@ -273,18 +251,12 @@ namespace DG.Tweening
         {
             int n = 0;
             foreach (var t in s_Tweens.ToArray())
-                if (t.active && t.parent == null && (Equals(t.target, target) || Equals(t.id, target))) { act(t); n++; }
+                if (t.active && t.parent == null && Equals(t.target, target)) { act(t); n++; }
             return n;
         }
 
-        public static int Kill(object targetOrId, bool complete = false) => ForTarget(targetOrId, t => t.Kill(complete));
-        public static int Complete(object targetOrId, bool withCallbacks = false) => ForTarget(targetOrId, t => t.Complete(withCallbacks));
-        public static int KillAll(bool complete = false)
-        {
-            int n = 0;
-            foreach (var t in s_Tweens.ToArray()) if (t.active && t.parent == null) { t.Kill(complete); n++; }
-            return n;
-        }
+        public static int Kill(object target, bool complete = false) => ForTarget(target, t => t.Kill(complete));
+        public static int Complete(object target, bool withCallbacks) => ForTarget(target, t => t.Complete(withCallbacks));
     }
 
     // Standard easing equations on t in 0..1.

@@ -1,7 +1,7 @@
 // Stand-in for the ad SDK's splash ad (FenvaDex.Union.BUSplashAd). AdNative hands one out only when
 // a test has set AdNative.DeliverAds. In the app the splash view is shown by the Java side; there
-// is no Java side here, so nothing happens on screen until a test calls Show, Click, Skip or
-// TimeOver, which call the interaction listener as the real ad would.
+// is no Java side here, so nothing happens on screen until a test calls Show or Skip, which call
+// the interaction listener as the real ad would.
 using System;
 using UnityEngine;
 
@@ -79,11 +79,6 @@ namespace FenvaDex.Union
             }
         }
 
-        public void Click()
-        {
-            Listener("Click").OnAdClicked(interactionType);
-        }
-
         public void Skip()
         {
             ISplashAdInteractionListener listener = Listener("Skip");
@@ -91,16 +86,8 @@ namespace FenvaDex.Union
             listener.OnAdSkip();
         }
 
-        public void TimeOver()
-        {
-            ISplashAdInteractionListener listener = Listener("TimeOver");
-            ended = true;
-            listener.OnAdTimeOver();
-        }
-
         /// <summary>
-        /// The drive calls after Show need the splash on screen (shown, not ended, not disposed)
-        /// and a listener.
+        /// Skip needs the splash on screen (shown, not ended, not disposed) and a listener.
         /// </summary>
         private ISplashAdInteractionListener Listener(string call)
         {

@@ -9,7 +9,6 @@ namespace FenvaDex.Union
     public sealed class FullScreenVideoAd : IDisposable
     {
         private IFullScreenVideoAdInteractionListener interactionListener;
-        private IAppDownloadListener downloadListener;
         private bool shown;
         private bool closed;
         private bool disposed;
@@ -19,17 +18,11 @@ namespace FenvaDex.Union
             interactionListener = listener;
         }
 
+        /// <summary>
+        /// Nothing here starts an app download, so the listener is not kept.
+        /// </summary>
         public void SetDownloadListener(IAppDownloadListener listener)
         {
-            downloadListener = listener;
-        }
-
-        /// <summary>
-        /// The listener given to SetDownloadListener, for a test to check or drive.
-        /// </summary>
-        public IAppDownloadListener DownloadListener
-        {
-            get { return downloadListener; }
         }
 
         /// <summary>
@@ -53,25 +46,9 @@ namespace FenvaDex.Union
         {
             disposed = true;
             interactionListener = null;
-            downloadListener = null;
         }
 
         // ---- test calls: what the user and the SDK do while the ad is on screen ----
-
-        public void ClickVideoBar()
-        {
-            Listener("ClickVideoBar").OnAdVideoBarClick();
-        }
-
-        public void CompleteVideo()
-        {
-            Listener("CompleteVideo").OnVideoComplete();
-        }
-
-        public void FailVideo()
-        {
-            Listener("FailVideo").OnVideoError();
-        }
 
         public void SkipVideo()
         {

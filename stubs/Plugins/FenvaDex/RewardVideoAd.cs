@@ -58,19 +58,9 @@ namespace FenvaDex.Union
 
         // ---- test calls: what the user and the SDK do while the ad is on screen ----
 
-        public void ClickVideoBar()
-        {
-            Listener("ClickVideoBar").OnAdVideoBarClick();
-        }
-
         public void CompleteVideo()
         {
             Listener("CompleteVideo").OnVideoComplete();
-        }
-
-        public void FailVideo()
-        {
-            Listener("FailVideo").OnVideoError();
         }
 
         public void VerifyReward(bool rewardVerify, int rewardAmount, string rewardName)

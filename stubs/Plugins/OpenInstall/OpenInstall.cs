@@ -16,7 +16,7 @@ namespace io.openinstall.unity
 
         bool initialized;
 
-        public void Init(bool permission = false)
+        public void Init(bool permission)
         {
             initialized = true;
             Debug.Log("OpenInstall.Init(" + permission + "): stand-in, no attribution service");

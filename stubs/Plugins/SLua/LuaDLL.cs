@@ -10,11 +10,8 @@ namespace SLua
     [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
     public delegate int LuaCSFunction(IntPtr luaState);
 
-    public enum LuaTypes
-    {
-        LUA_TNONE = -1, LUA_TNIL = 0, LUA_TBOOLEAN = 1, LUA_TLIGHTUSERDATA = 2, LUA_TNUMBER = 3,
-        LUA_TSTRING = 4, LUA_TTABLE = 5, LUA_TFUNCTION = 6, LUA_TUSERDATA = 7, LUA_TTHREAD = 8,
-    }
+    /// <summary>Lua's type code of a slot (lua_type); the bindings only pass it on to matchType.</summary>
+    public enum LuaTypes { }
 
     /// <summary>Marks a class Lua may reach; without a generated binding it is reached by reflection.</summary>
     [AttributeUsage(AttributeTargets.Class | AttributeTargets.Struct | AttributeTargets.Interface | AttributeTargets.Enum)]

@@ -25,7 +25,7 @@ namespace SLua
             mainState = state;
         }
 
-        public void init(Action<int> tick, Action complete, LuaSvrFlag flag = LuaSvrFlag.LSF_BASIC)
+        public void init(Action<int> tick, Action complete, LuaSvrFlag flag)
         {
             var assemblies = LoadAssemblies();
             Type bind = assemblies.Select(a => a.GetType("BindCustom", false)).FirstOrDefault(t => t != null);
@@ -138,14 +138,14 @@ namespace SLua
         }
 
         /// <summary>Runs a chunk; a Lua error becomes a C# exception carrying the message and traceback.</summary>
-        public object doString(string chunk, string chunkName = null)
+        public object doString(string chunk)
         {
             lock (sync)
             {
                 Drain();
                 int top = lua.GetTop();
                 lua.RawGetInteger(LuaRegistry.Index, tracebackRef);
-                if (lua.LoadBuffer(Encoding.UTF8.GetBytes(chunk), chunkName ?? chunk) != LuaStatus.OK)
+                if (lua.LoadBuffer(Encoding.UTF8.GetBytes(chunk), chunk) != LuaStatus.OK)
                 {
                     string msg = lua.ToString(-1, false);
                     lua.SetTop(top);
@@ -489,9 +489,8 @@ return S
         internal LuaTable(LuaState s, Lua L, int idx) : base(s, L, idx) { }
 
         public object this[string key] { get => Get(key); set => Set(key, value); }
-        public object this[int key] { get => Get(key); set => Set(key, value); }
 
-        object Get(object key)
+        object Get(string key)
         {
             lock (state.sync)
             {
@@ -506,7 +505,7 @@ return S
             }
         }
 
-        void Set(object key, object value)
+        void Set(string key, object value)
         {
             lock (state.sync)
             {

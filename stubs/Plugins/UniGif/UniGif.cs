@@ -27,7 +27,7 @@ public static class UniGif
     /// width/height are the logical screen size. Bad data calls back with (null, 0, 0, 0).
     /// </summary>
     public static IEnumerator GetTextureListCoroutine(byte[] bytes, Action<List<GifTexture>, int, int, int> callback,
-        FilterMode filterMode = FilterMode.Bilinear, TextureWrapMode wrapMode = TextureWrapMode.Clamp, bool debugLog = false)
+        FilterMode filterMode, TextureWrapMode wrapMode, bool debugLog)
     {
         var gif = Decode(bytes, debugLog);
         if (gif.frames == null || gif.frames.Count == 0)

@@ -1,16 +1,14 @@
 // Stand-in for the engine's asset loading: TextAsset, Resources (files under Application.dataPath/Resources)
-// and AssetBundle (a zip file), with their async requests. Formats, by file extension:
+// and AssetBundle (a zip file), with its async load. Formats, by file extension:
 //   .txt .json .bytes .xml .csv .html .htm .yaml .fnt -> TextAsset
 //   .png .jpg .jpeg .tga .bmp .gif .psd -> Texture2D (a Sprite over the whole texture, pivot at the centre,
 //                                           100 pixels per unit, when a Sprite is asked for)
-//   .asset -> ScriptableObject from JSON {"type":"<C# full class name>", <serialized fields>}
+//   .asset -> ScriptableObject from JSON {"type":"<C# full class name>", <serialized fields>} (see AssetReader.Fill)
 //   a folder -> UnityEngine.U2D.SpriteAtlas of the images in it, by file name without extension
 //   anything else (prefabs, scenes) -> null; a GameObject/Component request -> null.
 // Async requests complete on a later Host.Step (AssetLoop below), never inside the call that starts them.
 using System;
-using System.Collections;
 using System.Collections.Generic;
-using System.Globalization;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
@@ -25,14 +23,10 @@ namespace UnityEngine
     public class TextAsset : Object
     {
         readonly byte[] m_Bytes;
-        public TextAsset() : this("") { }
         public TextAsset(string text) { m_Bytes = Encoding.UTF8.GetBytes(text ?? ""); }
         internal TextAsset(byte[] bytes) { m_Bytes = bytes; }
-        public byte[] bytes => (byte[])m_Bytes.Clone();
         /// <summary>UTF-8, a leading byte-order mark dropped.</summary>
         public string text => AssetReader.Utf8(m_Bytes);
-        public long dataSize => m_Bytes.Length;
-        public override string ToString() => text;
     }
 
     /// <summary>Runs polls from the frame loop (at the end of every Host.Step) until each says it is done.</summary>
@@ -52,28 +46,12 @@ namespace UnityEngine
         }
     }
 
-    public class ResourceRequest : AsyncOperation
-    {
-        Func<Object> m_Load;
-        Object m_Asset;
-        internal ResourceRequest(Func<Object> load)
-        {
-            m_Load = load;
-            AssetLoop.Add(() => { try { Fetch(); } finally { Complete(); } return true; });
-        }
-        Object Fetch() { var l = m_Load; m_Load = null; if (l != null) m_Asset = l(); return m_Asset; }
-        /// <summary>Read before the request is done, it loads at once (the engine blocks the same way).</summary>
-        public Object asset => Fetch();
-    }
-    public class AssetBundleRequest : ResourceRequest { internal AssetBundleRequest(Func<Object> load) : base(load) { } }
-
     public static class Resources
     {
         static readonly Dictionary<string, Object> s_Cache = new Dictionary<string, Object>();
         static readonly Dictionary<string, WeakReference<Object>> s_Weak = new Dictionary<string, WeakReference<Object>>();
 
         public static Object Load(string path) => Load(path, typeof(Object));
-        public static T Load<T>(string path) where T : Object => (T)Load(path, typeof(T));
         public static Object Load(string path, Type systemTypeInstance)
         {
             var type = systemTypeInstance ?? typeof(Object);
@@ -102,21 +80,14 @@ namespace UnityEngine
             return null;
         }
 
-        public static ResourceRequest LoadAsync(string path) => LoadAsync(path, typeof(Object));
-        public static ResourceRequest LoadAsync<T>(string path) where T : Object => LoadAsync(path, typeof(T));
-        public static ResourceRequest LoadAsync(string path, Type type) => new ResourceRequest(() => Load(path, type));
-
         /// <summary>Loaded assets still referenced from anywhere stay the same objects; the rest are left to the GC.</summary>
         public static AsyncOperation UnloadUnusedAssets()
         {
             foreach (var kv in s_Cache) s_Weak[kv.Key] = new WeakReference<Object>(kv.Value);
             s_Cache.Clear();
-            return new ResourceRequest(() => null);
-        }
-        public static void UnloadAsset(Object assetToUnload)
-        {
-            foreach (var k in s_Cache.Where(kv => ReferenceEquals(kv.Value, assetToUnload)).Select(kv => kv.Key).ToArray()) s_Cache.Remove(k);
-            foreach (var k in s_Weak.Where(kv => kv.Value.TryGetTarget(out var o) && ReferenceEquals(o, assetToUnload)).Select(kv => kv.Key).ToArray()) s_Weak.Remove(k);
+            var op = new AsyncOperation();
+            AssetLoop.Add(() => { op.Complete(); return true; });
+            return op;
         }
     }
 
@@ -151,26 +122,18 @@ namespace UnityEngine
                 Debug.LogError("The AssetBundle '" + path + "' can't be loaded because another AssetBundle with the same files is already loaded.");
                 return null;
             }
-            return Open(File.ReadAllBytes(path), Path.GetFileName(path), full);
-        }
-        public static AssetBundle LoadFromMemory(byte[] binary) => Open(binary, "", null);
-        public static AssetBundleCreateRequest LoadFromFileAsync(string path) => new AssetBundleCreateRequest(() => LoadFromFile(path));
-        public static AssetBundleCreateRequest LoadFromMemoryAsync(byte[] binary) => new AssetBundleCreateRequest(() => LoadFromMemory(binary));
-        static AssetBundle Open(byte[] data, string name, string path)
-        {
+            var name = Path.GetFileName(path);
             try
             {
-                var ab = new AssetBundle { m_Zip = new ZipArchive(new MemoryStream(data ?? new byte[0]), ZipArchiveMode.Read), m_Path = path, name = name };
+                var ab = new AssetBundle { m_Zip = new ZipArchive(new MemoryStream(File.ReadAllBytes(path)), ZipArchiveMode.Read), m_Path = full, name = name };
                 s_Loaded.Add(ab);
                 return ab;
             }
             catch (InvalidDataException) { Debug.LogError("Failed to read data for the AssetBundle '" + name + "'."); return null; }
         }
-        public static void UnloadAllAssetBundles(bool unloadAllObjects) { foreach (var ab in s_Loaded.ToArray()) ab.Unload(unloadAllObjects); }
+        public static AssetBundleCreateRequest LoadFromFileAsync(string path) => new AssetBundleCreateRequest(() => LoadFromFile(path));
 
         IEnumerable<ZipArchiveEntry> Files => m_Zip.Entries.Where(e => !e.FullName.EndsWith("/"));
-        public string[] GetAllAssetNames() => m_Zip == null ? new string[0] : Files.Select(e => e.FullName.ToLowerInvariant()).ToArray();
-        public bool Contains(string name) => m_Zip != null && Candidates(name).Any();
 
         IEnumerable<ZipArchiveEntry> Candidates(string name)
         {
@@ -187,7 +150,6 @@ namespace UnityEngine
         static byte[] Read(ZipArchiveEntry e) { using (var s = e.Open()) { var ms = new MemoryStream(); s.CopyTo(ms); return ms.ToArray(); } }
 
         public Object LoadAsset(string name) => LoadAsset(name, typeof(Object));
-        public T LoadAsset<T>(string name) where T : Object => (T)LoadAsset(name, typeof(T));
         public Object LoadAsset(string name, Type type)
         {
             type = type ?? typeof(Object);
@@ -211,9 +173,6 @@ namespace UnityEngine
             return m_Assets[folder + "|atlas"] = new SpriteAtlas(folder.Substring(folder.LastIndexOf('/') + 1), images.Select(e => Strip(e.Name)).Distinct().ToArray(),
                 n => m_Zip == null ? null : (Sprite)LoadAsset(images.First(e => Strip(e.Name) == n).FullName, typeof(Sprite)));
         }
-        public AssetBundleRequest LoadAssetAsync(string name) => LoadAssetAsync(name, typeof(Object));
-        public AssetBundleRequest LoadAssetAsync<T>(string name) where T : Object => LoadAssetAsync(name, typeof(T));
-        public AssetBundleRequest LoadAssetAsync(string name, Type type) => new AssetBundleRequest(() => LoadAsset(name, type));
 
         /// <summary>Closes the zip and destroys the bundle; with true, also every asset loaded from it.</summary>
         public void Unload(bool unloadAllLoadedObjects)
@@ -273,64 +232,49 @@ namespace UnityEngine
         static ScriptableObject ReadScriptable(string name, byte[] data)
         {
             JsonDocument doc;
-            try { doc = JsonDocument.Parse(Utf8(data), new JsonDocumentOptions { AllowTrailingCommas = true, CommentHandling = JsonCommentHandling.Skip }); }
+            try { doc = JsonDocument.Parse(Utf8(data)); }
             catch (JsonException e) { Debug.LogError("Asset '" + name + "' is not valid JSON: " + e.Message); return null; }
             using (doc)
             {
                 var root = doc.RootElement;
                 var typeName = root.ValueKind == JsonValueKind.Object && root.TryGetProperty("type", out var tn) ? tn.GetString() : null;
-                var type = typeName == null ? null : Type.GetType(typeName) ?? AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(typeName)).FirstOrDefault(t => t != null);
+                var type = typeName == null ? null : AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(typeName)).FirstOrDefault(t => t != null);
                 if (type == null || type.IsAbstract || !typeof(ScriptableObject).IsAssignableFrom(type))
                 { Debug.LogError("Asset '" + name + "': \"type\" " + (typeName ?? "(missing)") + " is not a ScriptableObject class"); return null; }
                 var so = (ScriptableObject)New(type);
                 so.name = name;
                 Fill(so, root);
                 if (so is ISerializationCallbackReceiver r) r.OnAfterDeserialize();
-                Host.Send(so, "Awake");
-                Host.Send(so, "OnEnable");
                 return so;
             }
         }
 
-        static object New(Type t) => t.IsValueType || t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+        static object New(Type t) => t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
             ? Activator.CreateInstance(t, true) : RuntimeHelpers.GetUninitializedObject(t);
 
-        // The engine's serialized fields: public or [SerializeField], not static/readonly/[NonSerialized]; all fields of the engine's own structs.
+        // The engine's serialized fields: public or [SerializeField]. Read are strings, arrays and nested classes
+        // (what the config tables hold); a field of another type keeps its value.
         static void Fill(object target, JsonElement obj)
         {
-            for (var t = target.GetType(); t != null && t != typeof(ScriptableObject) && t != typeof(object) && t != typeof(ValueType); t = t.BaseType)
+            for (var t = target.GetType(); t != typeof(ScriptableObject) && t != typeof(object); t = t.BaseType)
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                {
-                    if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute)) || !(f.IsPublic || f.IsDefined(typeof(SerializeField)) || t.Assembly == typeof(Object).Assembly)) continue;
-                    if (obj.TryGetProperty(f.Name, out var el)) f.SetValue(target, Read(f.FieldType, el, f.GetValue(target)));
-                }
+                    if ((f.IsPublic || f.IsDefined(typeof(SerializeField))) && obj.TryGetProperty(f.Name, out var el)) f.SetValue(target, Read(f.FieldType, el, f.GetValue(target)));
         }
 
         static object Read(Type t, JsonElement el, object existing)
         {
-            if (el.ValueKind == JsonValueKind.Null) return t.IsValueType ? Activator.CreateInstance(t) : null;
+            if (el.ValueKind == JsonValueKind.Null) return null;
             if (t == typeof(string)) return el.ValueKind == JsonValueKind.String ? el.GetString() : el.GetRawText();
-            if (t.IsEnum) return el.ValueKind == JsonValueKind.String ? Enum.Parse(t, el.GetString(), true) : Enum.ToObject(t, el.GetInt64());
-            if (t == typeof(bool)) return el.ValueKind == JsonValueKind.Number ? el.GetDouble() != 0 : el.GetBoolean();
-            if (t.IsPrimitive || t == typeof(decimal))
+            if (t.IsArray)
             {
-                object v = el.ValueKind == JsonValueKind.String ? el.GetString() : t == typeof(float) || t == typeof(double) ? el.GetDouble() : (object)el.GetDecimal();
-                return t == typeof(char) ? (object)v.ToString()[0] : Convert.ChangeType(v, t, CultureInfo.InvariantCulture);
-            }
-            if (t.IsArray || (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)))
-            {
-                var et = t.IsArray ? t.GetElementType() : t.GetGenericArguments()[0];
-                var items = el.ValueKind == JsonValueKind.Array ? el.EnumerateArray().Select(x => Read(et, x, null)).ToArray() : new object[0];
-                if (!t.IsArray) { var list = (IList)Activator.CreateInstance(t); foreach (var x in items) list.Add(x); return list; }
-                var arr = Array.CreateInstance(et, items.Length);
-                for (int i = 0; i < items.Length; i++) arr.SetValue(items[i], i);
+                var items = el.ValueKind == JsonValueKind.Array ? el.EnumerateArray().ToArray() : new JsonElement[0];
+                var arr = Array.CreateInstance(t.GetElementType(), items.Length);
+                for (int i = 0; i < items.Length; i++) arr.SetValue(Read(t.GetElementType(), items[i], null), i);
                 return arr;
             }
-            if (typeof(Object).IsAssignableFrom(t)) return el.ValueKind == JsonValueKind.String ? Resources.Load(el.GetString(), t) : null;
-            if (el.ValueKind != JsonValueKind.Object || t.IsAbstract || t.IsInterface) return existing;
+            if (el.ValueKind != JsonValueKind.Object || !t.IsClass || t.IsAbstract) return existing;
             var o = existing ?? New(t);
             Fill(o, el);
-            if (o is ISerializationCallbackReceiver r) r.OnAfterDeserialize();
             return o;
         }
     }

@@ -1,6 +1,6 @@
 // Stand-in for the engine's textures and sprites: Texture, Texture2D (real RGBA32 pixels, row 0 at the
 // bottom; PNG/JPG/GIF/TGA/BMP decode through StbImageSharp, PNG/JPG/TGA encode through StbImageWriteSharp,
-// EXR written here uncompressed), ImageConversion, Sprite and UnityEngine.U2D.SpriteAtlas.
+// EXR written here uncompressed), ImageConversion.EncodeToPNG, Sprite and UnityEngine.U2D.SpriteAtlas.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -9,13 +9,9 @@ using StbImageWriteSharp;
 
 namespace UnityEngine
 {
-    public enum TextureFormat
-    {
-        Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7, DXT1 = 10, DXT5 = 12,
-        RGBA4444 = 13, BGRA32 = 14, ETC_RGB4 = 34, ETC2_RGB = 45, ETC2_RGBA8 = 47, R8 = 63
-    }
-    public enum FilterMode { Point, Bilinear, Trilinear }
-    public enum TextureWrapMode { Repeat, Clamp, Mirror, MirrorOnce }
+    public enum TextureFormat { RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+    public enum FilterMode { Bilinear = 1 }
+    public enum TextureWrapMode { Repeat, Clamp }
 
     public class Texture : Object
     {
@@ -29,29 +25,24 @@ namespace UnityEngine
     /// <summary>Holds its pixels as Color32, row 0 at the bottom as in the engine. A new texture is transparent black.</summary>
     public class Texture2D : Texture
     {
-        public enum EXRFlags { None = 0, OutputAsFloat = 1, CompressZIP = 2, CompressRLE = 4, CompressPIZ = 8 }
+        public enum EXRFlags { None }
 
         Color32[] m_Pixels;
-        public TextureFormat format { get; private set; }
-        public int mipmapCount { get; private set; }
-        public bool isReadable { get; private set; } = true;
+        TextureFormat m_Format;
+        bool m_Readable = true;
 
         public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
-        public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain) : this(width, height, textureFormat, mipChain, false) { }
-        public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain, bool linear)
+        public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain)
         {
             if (width < 0 || height < 0) throw new ArgumentException("Texture2D size must not be negative");
-            format = textureFormat;
-            Allocate(width, height, mipChain);
+            m_Format = textureFormat;
+            Allocate(width, height);
         }
 
-        void Allocate(int w, int h, bool mipChain)
+        void Allocate(int w, int h)
         {
             m_Width = w; m_Height = h;
             m_Pixels = new Color32[w * h];
-            int levels = 1;
-            if (mipChain) for (int s = Math.Max(w, h); s > 1; s >>= 1) levels++;
-            mipmapCount = levels;
         }
 
         static Texture2D s_White;
@@ -63,34 +54,19 @@ namespace UnityEngine
             return t;
         }
 
-        bool HasAlpha => format != TextureFormat.RGB24 && format != TextureFormat.RGB565 && format != TextureFormat.R8
-                         && format != TextureFormat.DXT1 && format != TextureFormat.ETC_RGB4 && format != TextureFormat.ETC2_RGB;
+        bool HasAlpha => m_Format != TextureFormat.RGB24;
 
-        void CheckReadable() { if (!isReadable) throw new InvalidOperationException("Texture '" + name + "' is not readable"); }
+        void CheckReadable() { if (!m_Readable) throw new InvalidOperationException("Texture '" + name + "' is not readable"); }
         Color32 Store(Color32 c) { if (!HasAlpha) c.a = 255; return c; }
 
         int Wrap(int v, int size)
         {
             if (size == 0) return 0;
-            switch (wrapMode)
-            {
-                case TextureWrapMode.Clamp: return Mathf.Clamp(v, 0, size - 1);
-                case TextureWrapMode.Mirror: { int p = ((v % (2 * size)) + 2 * size) % (2 * size); return p < size ? p : 2 * size - 1 - p; }
-                case TextureWrapMode.MirrorOnce: { int a = v < 0 ? -v - 1 : v; return Math.Min(a, size - 1); }
-                default: return ((v % size) + size) % size;
-            }
+            return wrapMode == TextureWrapMode.Clamp ? Mathf.Clamp(v, 0, size - 1) : ((v % size) + size) % size;
         }
 
         public Color GetPixel(int x, int y) { CheckReadable(); return m_Pixels.Length == 0 ? Color.clear : (Color)m_Pixels[Wrap(y, m_Height) * m_Width + Wrap(x, m_Width)]; }
-        public Color[] GetPixels() => GetPixels(0, 0, m_Width, m_Height);
-        public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
-        {
-            CheckBlock(x, y, blockWidth, blockHeight);
-            var r = new Color[blockWidth * blockHeight];
-            for (int j = 0; j < blockHeight; j++)
-                for (int i = 0; i < blockWidth; i++) r[j * blockWidth + i] = m_Pixels[(y + j) * m_Width + x + i];
-            return r;
-        }
+        public Color[] GetPixels() { CheckReadable(); return Array.ConvertAll(m_Pixels, c => (Color)c); }
         public Color32[] GetPixels32() { CheckReadable(); return (Color32[])m_Pixels.Clone(); }
 
         public void SetPixel(int x, int y, Color color)
@@ -99,13 +75,11 @@ namespace UnityEngine
             if (x < 0 || y < 0 || x >= m_Width || y >= m_Height) return;
             m_Pixels[y * m_Width + x] = Store(color);
         }
-        public void SetPixels(Color[] colors) => SetPixels(0, 0, m_Width, m_Height, colors);
-        public void SetPixels(int x, int y, int blockWidth, int blockHeight, Color[] colors)
+        public void SetPixels(Color[] colors)
         {
-            CheckBlock(x, y, blockWidth, blockHeight);
-            if (colors == null || colors.Length < blockWidth * blockHeight) throw new ArgumentException("SetPixels: not enough colors for the block");
-            for (int j = 0; j < blockHeight; j++)
-                for (int i = 0; i < blockWidth; i++) m_Pixels[(y + j) * m_Width + x + i] = Store(colors[j * blockWidth + i]);
+            CheckReadable();
+            if (colors == null || colors.Length < m_Pixels.Length) throw new ArgumentException("SetPixels: not enough colors for the texture");
+            for (int i = 0; i < m_Pixels.Length; i++) m_Pixels[i] = Store(colors[i]);
         }
         public void SetPixels32(Color32[] colors)
         {
@@ -113,19 +87,13 @@ namespace UnityEngine
             if (colors == null || colors.Length < m_Pixels.Length) throw new ArgumentException("SetPixels32: array size does not match the texture");
             for (int i = 0; i < m_Pixels.Length; i++) m_Pixels[i] = Store(colors[i]);
         }
-        void CheckBlock(int x, int y, int w, int h)
-        {
-            CheckReadable();
-            if (x < 0 || y < 0 || w < 0 || h < 0 || x + w > m_Width || y + h > m_Height)
-                throw new ArgumentException($"Texture2D block ({x},{y},{w},{h}) is outside the {m_Width}x{m_Height} texture");
-        }
 
         /// <summary>Uploading to a GPU is a renderer's job; the pixels already are what GetPixel reads.</summary>
-        public void Apply(bool updateMipmaps = true, bool makeNoLongerReadable = false) { CheckReadable(); if (makeNoLongerReadable) isReadable = false; }
+        public void Apply() => CheckReadable();
 
         /// <summary>The screen stand-in is a black frame of Screen.width x Screen.height: pixels read from inside it
         /// become opaque black; the part of the rectangle outside the screen (or the texture) is left as it was.</summary>
-        public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps = true)
+        public void ReadPixels(Rect source, int destX, int destY)
         {
             CheckReadable();
             int sx = (int)source.x, sy = (int)source.y, w = (int)source.width, h = (int)source.height;
@@ -148,17 +116,16 @@ namespace UnityEngine
             try { img = ImageResult.FromMemory(data, StbImageSharp.ColorComponents.RedGreenBlueAlpha); }
             catch (Exception) { return false; }
             if (img == null || img.Data == null) return false;
-            format = img.SourceComp == StbImageSharp.ColorComponents.RedGreenBlue || img.SourceComp == StbImageSharp.ColorComponents.Grey ? TextureFormat.RGB24 : TextureFormat.RGBA32;
-            Allocate(img.Width, img.Height, mipmapCount > 1);
+            m_Format = img.SourceComp == StbImageSharp.ColorComponents.RedGreenBlue || img.SourceComp == StbImageSharp.ColorComponents.Grey ? TextureFormat.RGB24 : TextureFormat.RGBA32;
+            Allocate(img.Width, img.Height);
             for (int y = 0; y < m_Height; y++)
             {
                 int src = (m_Height - 1 - y) * m_Width * 4, dst = y * m_Width;
                 for (int x = 0; x < m_Width; x++, src += 4) m_Pixels[dst + x] = new Color32(img.Data[src], img.Data[src + 1], img.Data[src + 2], img.Data[src + 3]);
             }
-            isReadable = !markNonReadable;
+            m_Readable = !markNonReadable;
             return true;
         }
-
         // Top row first, as image files store them.
         byte[] Rows(int comps)
         {
@@ -185,20 +152,18 @@ namespace UnityEngine
         public byte[] EncodeToJPG() => EncodeToJPG(75);
         public byte[] EncodeToJPG(int quality) => Write((w, d, c, s) => w.WriteJpg(d, m_Width, m_Height, c, s, Mathf.Clamp(quality, 1, 100)), false);
 
-        /// <summary>OpenEXR, scanline, written uncompressed whatever the Compress flags say; half floats,
-        /// or 32-bit floats with OutputAsFloat. Channels A, B, G, R.</summary>
+        /// <summary>OpenEXR, scanline, uncompressed, half floats, channels A, B, G, R; the flags are not read.</summary>
         public byte[] EncodeToEXR(EXRFlags flags = EXRFlags.None)
         {
             CheckReadable();
             if (m_Width == 0 || m_Height == 0) return null;
-            bool asFloat = (flags & EXRFlags.OutputAsFloat) != 0;
-            int size = asFloat ? 4 : 2, lineBytes = m_Width * 4 * size;
+            int lineBytes = m_Width * 4 * 2;
             var ms = new MemoryStream();
             var w = new BinaryWriter(ms);
             void Attr(string n, string type, int len) { w.Write(System.Text.Encoding.ASCII.GetBytes(n + "\0" + type + "\0")); w.Write(len); }
             w.Write(20000630); w.Write(2);
             Attr("channels", "chlist", 4 * 18 + 1);
-            foreach (var ch in "ABGR") { w.Write((byte)ch); w.Write((byte)0); w.Write(asFloat ? 2 : 1); w.Write(0); w.Write(1); w.Write(1); }
+            foreach (var ch in "ABGR") { w.Write((byte)ch); w.Write((byte)0); w.Write(1); w.Write(0); w.Write(1); w.Write(1); }
             w.Write((byte)0);
             Attr("compression", "compression", 1); w.Write((byte)0);
             foreach (var n in new[] { "dataWindow", "displayWindow" }) { Attr(n, "box2i", 16); w.Write(0); w.Write(0); w.Write(m_Width - 1); w.Write(m_Height - 1); }
@@ -217,27 +182,20 @@ namespace UnityEngine
                     for (int x = 0; x < m_Width; x++)
                     {
                         var p = m_Pixels[row + x];
-                        float v = (c == 0 ? p.r : c == 1 ? p.g : c == 2 ? p.b : p.a) / 255f;
-                        if (asFloat) w.Write(v); else w.Write((Half)v);
+                        w.Write((Half)((c == 0 ? p.r : c == 1 ? p.g : c == 2 ? p.b : p.a) / 255f));
                     }
             }
             return ms.ToArray();
         }
     }
 
-    /// <summary>The engine's image encode/decode entry points; the same work as the Texture2D methods.</summary>
+    /// <summary>The engine's image encode entry point; the same work as the Texture2D method.</summary>
     public static class ImageConversion
     {
         public static byte[] EncodeToPNG(Texture2D tex) => tex.EncodeToPNG();
-        public static byte[] EncodeToJPG(Texture2D tex, int quality = 75) => tex.EncodeToJPG(quality);
-        public static byte[] EncodeToTGA(Texture2D tex) => tex.EncodeToTGA();
-        public static byte[] EncodeToEXR(Texture2D tex, Texture2D.EXRFlags flags = Texture2D.EXRFlags.None) => tex.EncodeToEXR(flags);
-        public static bool LoadImage(Texture2D tex, byte[] data, bool markNonReadable = false) => tex.LoadImage(data, markNonReadable);
     }
 
-    public enum SpriteMeshType { FullRect, Tight }
-
-    /// <summary>A rectangle of a texture with a pivot (in pixels from the rect's bottom-left) and pixels per unit.</summary>
+    /// <summary>A rectangle of a texture with a pivot (in pixels from the rect's bottom-left), 100 pixels per unit.</summary>
     public sealed class Sprite : Object
     {
         Sprite() { }
@@ -246,24 +204,15 @@ namespace UnityEngine
         public Rect rect { get; private set; }
         public Rect textureRect => rect;
         public Vector2 pivot { get; private set; }
-        public float pixelsPerUnit { get; private set; }
-        public Vector4 border { get; private set; }
-        public Bounds bounds => new Bounds(new Vector3((rect.width * 0.5f - pivot.x) / pixelsPerUnit, (rect.height * 0.5f - pivot.y) / pixelsPerUnit, 0),
-                                           new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0));
+        public float pixelsPerUnit => 100f;
 
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => Create(texture, rect, pivot, 100f, 0, SpriteMeshType.Tight, Vector4.zero);
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) => Create(texture, rect, pivot, pixelsPerUnit, 0, SpriteMeshType.Tight, Vector4.zero);
         /// <summary>pivot is normalised (0..1) over the rect, as the engine takes it; Sprite.pivot reads back in pixels.</summary>
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit, uint extrude, SpriteMeshType meshType, Vector4 border)
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
         {
             if (texture == null) { Debug.LogError("Sprite.Create: texture is null"); return null; }
             if (rect.x < 0 || rect.y < 0 || rect.xMax > texture.width || rect.yMax > texture.height || rect.width <= 0 || rect.height <= 0)
             { Debug.LogError("Could not create sprite: rect " + rect + " is outside the texture"); return null; }
-            return new Sprite
-            {
-                texture = texture, rect = rect, pixelsPerUnit = pixelsPerUnit <= 0 ? 100f : pixelsPerUnit, border = border,
-                pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height), name = texture.name
-            };
+            return new Sprite { texture = texture, rect = rect, pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height), name = texture.name };
         }
     }
 }
@@ -278,19 +227,12 @@ namespace UnityEngine.U2D
         readonly Dictionary<string, Sprite> m_Cache = new Dictionary<string, Sprite>();
         internal SpriteAtlas(string name, string[] spriteNames, Func<string, Sprite> find) { this.name = name; m_Names = spriteNames; m_Find = find; }
 
-        public int spriteCount => m_Names.Length;
         public Sprite GetSprite(string name)
         {
             if (name == null) return null;
             if (m_Cache.TryGetValue(name, out var s) && s != null) return s;
             if (Array.IndexOf(m_Names, name) < 0) return null;
             return m_Cache[name] = m_Find(name);
-        }
-        public int GetSprites(Sprite[] sprites)
-        {
-            int n = Math.Min(sprites.Length, m_Names.Length);
-            for (int i = 0; i < n; i++) sprites[i] = GetSprite(m_Names[i]);
-            return n;
         }
     }
 }

@@ -13,7 +13,6 @@ namespace UnityEngine.EventSystems
         protected UIBehaviour() { }
         protected virtual void Awake() { }
         protected virtual void OnEnable() { }
-        protected virtual void Start() { }
         protected virtual void OnDisable() { }
         protected virtual void OnDestroy() { }
         public virtual bool IsActive() => isActiveAndEnabled;
@@ -27,45 +26,29 @@ namespace UnityEngine.EventSystems
     public class BaseEventData
     {
         public BaseEventData(EventSystem eventSystem) { }
-        public bool used { get; private set; }
-        public void Use() => used = true;
-        public void Reset() => used = false;
     }
-
-    public enum MoveDirection { Left, Up, Right, Down, None }
 
     public class AxisEventData : BaseEventData
     {
         public AxisEventData(EventSystem eventSystem) : base(eventSystem) { }
-        public Vector2 moveVector { get; set; }
-        public MoveDirection moveDir { get; set; } = MoveDirection.None;
     }
 
+    /// <summary>Only the left button exists.</summary>
     public class PointerEventData : BaseEventData
     {
-        public enum InputButton { Left, Right, Middle }
+        public enum InputButton { Left }
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
-        public GameObject pointerEnter { get; set; }
-        public GameObject pointerPress { get; set; }
-        public RaycastResult pointerCurrentRaycast { get; set; }
-        /// <summary>The camera of the raycaster that found the pressed object (null for an overlay canvas).</summary>
-        public Camera pressEventCamera => pointerCurrentRaycast.module != null ? pointerCurrentRaycast.module.eventCamera : null;
-        public bool eligibleForClick { get; set; }
+        /// <summary>Null: every canvas is a screen-space overlay.</summary>
+        public Camera pressEventCamera => null;
         public Vector2 position { get; set; }
         public Vector2 delta { get; set; }
-        public Vector2 pressPosition { get; set; }
-        public Vector2 scrollDelta { get; set; }
-        public int clickCount { get; set; }
         public InputButton button { get; set; }
     }
 
     public struct RaycastResult
     {
         public GameObject gameObject { get; set; }
-        public BaseRaycaster module;
-        public int depth, sortingOrder, index;
-        public Vector2 screenPosition;
-        public bool isValid => module != null && gameObject != null;
+        public int depth, sortingOrder;
     }
 
     public interface IEventSystemHandler { }
@@ -91,7 +74,7 @@ namespace UnityEngine.EventSystems
     {
         public delegate void EventFunction<T1>(T1 handler, BaseEventData eventData);
 
-        public static T ValidateEventData<T>(BaseEventData data) where T : class =>
+        static T ValidateEventData<T>(BaseEventData data) where T : class =>
             data as T ?? throw new ArgumentException(string.Format("Invalid type: {0} passed to event expecting {1}", data?.GetType(), typeof(T)));
         static PointerEventData P(BaseEventData d) => ValidateEventData<PointerEventData>(d);
 
@@ -142,15 +125,6 @@ namespace UnityEngine.EventSystems
                 if (Execute(t.gameObject, eventData, callbackFunction)) return t.gameObject;
             return null;
         }
-
-        public static bool CanHandleEvent<T>(GameObject go) where T : IEventSystemHandler => Handlers<T>(go).Count > 0;
-
-        public static GameObject GetEventHandler<T>(GameObject root) where T : IEventSystemHandler
-        {
-            for (var t = root != null ? root.transform : null; t != null; t = t.parent)
-                if (CanHandleEvent<T>(t.gameObject)) return t.gameObject;
-            return null;
-        }
     }
 
     /// <summary>EventSystem.current is the last enabled EventSystem; it keeps the selected object.</summary>
@@ -159,15 +133,10 @@ namespace UnityEngine.EventSystems
         static readonly List<EventSystem> s_Systems = new List<EventSystem>();
         GameObject m_Selected;
         bool m_Selecting;
-        public static EventSystem current
-        {
-            get { return s_Systems.Count > 0 ? s_Systems[s_Systems.Count - 1] : null; }
-            set { s_Systems.Remove(value); if (value != null) s_Systems.Add(value); }
-        }
+        public static EventSystem current => s_Systems.Count > 0 ? s_Systems[s_Systems.Count - 1] : null;
         public GameObject currentSelectedGameObject => m_Selected;
-        public bool alreadySelecting => m_Selecting;
 
-        protected override void OnEnable() { base.OnEnable(); current = this; }
+        protected override void OnEnable() { base.OnEnable(); s_Systems.Remove(this); s_Systems.Add(this); }
         protected override void OnDisable() { s_Systems.Remove(this); base.OnDisable(); }
 
         /// <summary>Sends deselect to the old object and select to the new one.</summary>
@@ -202,7 +171,6 @@ namespace UnityEngine.EventSystems
     {
         internal static readonly List<BaseRaycaster> s_Raycasters = new List<BaseRaycaster>();
         public abstract void Raycast(PointerEventData eventData, List<RaycastResult> resultAppendList);
-        public virtual Camera eventCamera => null;
         protected override void OnEnable() { base.OnEnable(); if (!s_Raycasters.Contains(this)) s_Raycasters.Add(this); }
         protected override void OnDisable() { s_Raycasters.Remove(this); base.OnDisable(); }
     }

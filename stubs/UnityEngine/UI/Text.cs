@@ -1,9 +1,10 @@
 // Stand-in for the Unity engine's text: Font, CharacterInfo, TextGenerator, TextGenerationSettings,
-// UILineInfo, the text enums and UnityEngine.UI.Text. Glyph model (fixed advance, no font
+// UILineInfo, FontStyle and UnityEngine.UI.Text. Glyph model (fixed advance, no font
 // files): a UTF-16 char below 32 is 0 wide, below 128 is (size+1)/2 wide, any other char is size wide;
-// glyphs are size high; a line is size*lineSpacing high. The generator makes 4 vertices per char of the
-// string, '\n' (a zero-width quad) and spaces included; with rich text on, tags <b> <i> <color=..>
-// <size=..> <material=..> <quad ..> and their closings are zero-width quads too (<color> tints the glyphs).
+// glyphs and lines are size high. The generator makes 4 vertices per char of the string, '\n' (a
+// zero-width quad) and spaces included; rich-text tags <b> <i> <color=..> <size=..> <material=..>
+// <quad ..> and their closings are zero-width quads too (<color> tints the glyphs). Text has the
+// engine's defaults: upper-left alignment, line spacing 1, rich text, wrap, truncate, no best fit.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -11,56 +12,49 @@ using System.Text.RegularExpressions;
 
 namespace UnityEngine
 {
-    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
-    public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
-    public enum HorizontalWrapMode { Wrap, Overflow }
-    public enum VerticalWrapMode { Truncate, Overflow }
+    public enum FontStyle { Normal }
 
     public struct CharacterInfo
     {
-        public int index, size, advance, glyphWidth, glyphHeight;
-        public FontStyle style;
+        public int advance;
         public Vector2 uvBottomLeft, uvBottomRight, uvTopRight, uvTopLeft;
     }
 
-    public struct UILineInfo { public int startCharIdx; public int height; public float topY; public float leading; }
+    public struct UILineInfo { public int startCharIdx; public int height; public float topY; }
 
     /// <summary>A dynamic font with the fixed-advance glyph model; each glyph has its own 1/64 cell of a made-up atlas.</summary>
     public sealed class Font : Object
     {
         internal static readonly Font s_Default = new Font("Arial");
-        readonly HashSet<(char, int, FontStyle)> m_Requested = new HashSet<(char, int, FontStyle)>();
-        int m_FontSize = 14;
+        // The size used when a call passes size 0 (or a Text has font size 0).
+        internal const int DefaultSize = 14;
+        readonly HashSet<(char, int)> m_Requested = new HashSet<(char, int)>();
 
-        public Font() : this("") { }
         public Font(string name) { this.name = name; }
-        /// <summary>The size used when a call passes size 0.</summary>
-        public int fontSize => m_FontSize;
-        public static Font CreateDynamicFontFromOSFont(string fontname, int size) => new Font(fontname) { m_FontSize = size };
 
-        public void RequestCharactersInTexture(string characters, int size = 0, FontStyle style = FontStyle.Normal)
+        public void RequestCharactersInTexture(string characters, int size, FontStyle style = FontStyle.Normal)
         {
             if (characters == null) return;
-            if (size == 0) size = m_FontSize;
-            foreach (var c in characters) m_Requested.Add((c, size, style));
+            if (size == 0) size = DefaultSize;
+            foreach (var c in characters) m_Requested.Add((c, size));
         }
-        /// <summary>False (and an empty info) unless the char was requested at that size and style, or drawn by a Text.</summary>
-        public bool GetCharacterInfo(char ch, out CharacterInfo info, int size = 0, FontStyle style = FontStyle.Normal)
+        /// <summary>False (and an empty info) unless the char was requested at that size, or drawn by a Text.</summary>
+        public bool GetCharacterInfo(char ch, out CharacterInfo info, int size)
         {
-            if (size == 0) size = m_FontSize;
-            info = m_Requested.Contains((ch, size, style)) ? Glyph(ch, size, style) : default;
-            return info.size != 0;
+            if (size == 0) size = DefaultSize;
+            bool found = m_Requested.Contains((ch, size));
+            info = found ? Glyph(ch, size) : default;
+            return found;
         }
 
         internal static int Advance(char c, int size) => c < 32 ? 0 : c < 128 ? (size + 1) / 2 : size;
-        internal static CharacterInfo Glyph(char c, int size, FontStyle style)
+        internal static CharacterInfo Glyph(char c, int size)
         {
             const float d = 1f / 64f;
             float u = (c % 64) * d, v = (c / 64 % 64) * d;
-            int adv = Advance(c, size);
             return new CharacterInfo
             {
-                index = c, size = size, style = style, advance = adv, glyphWidth = adv, glyphHeight = size,
+                advance = Advance(c, size),
                 uvBottomLeft = new Vector2(u, v), uvBottomRight = new Vector2(u + d, v), uvTopRight = new Vector2(u + d, v + d), uvTopLeft = new Vector2(u, v + d)
             };
         }
@@ -71,27 +65,16 @@ namespace UnityEngine
         public Font font;
         public Color color;
         public int fontSize;
-        public float lineSpacing;
-        public bool richText;
         public float scaleFactor;
-        public FontStyle fontStyle;
-        public TextAnchor textAnchor;
-        public bool resizeTextForBestFit;
-        public int resizeTextMinSize;
-        public int resizeTextMaxSize;
-        public bool updateBounds;
-        public VerticalWrapMode verticalOverflow;
-        public HorizontalWrapMode horizontalOverflow;
         public Vector2 generationExtents;
         public Vector2 pivot;
-        public bool generateOutOfBounds;
     }
 
     /// <summary>
-    /// Lays text out in pixels (sizes and extents times settings.scaleFactor) around the pivot of a rect
-    /// of generationExtents: lines break at '\n' and, when wrapping and the width is above 0, before a word
+    /// Lays text out in pixels (sizes and extents times settings.scaleFactor) from the top-left of a rect
+    /// of generationExtents placed by the pivot: lines break at '\n' and, when the width is above 0, before a word
     /// that would cross the width (after a space, or beside a char from U+2E80 up). Vertices per char:
-    /// 0 top-left, 1 top-right, 2 bottom-right, 3 bottom-left. Truncate drops the lines below the rect.
+    /// 0 top-left, 1 top-right, 2 bottom-right, 3 bottom-left. The lines below the rect are dropped.
     /// </summary>
     public sealed class TextGenerator
     {
@@ -103,21 +86,14 @@ namespace UnityEngine
         public TextGenerator(int initialCapacity) { }
 
         public IList<UIVertex> verts => m_Verts.AsReadOnly();
-        public IList<UILineInfo> lines => m_Lines.AsReadOnly();
-        public int vertexCount => m_Verts.Count;
-        /// <summary>The chars that got quads (those of the lines kept).</summary>
-        public int characterCount => m_Verts.Count / 4;
-        public int lineCount => m_Lines.Count;
-        public int fontSizeUsedForBestFit { get; private set; }
-        public void Invalidate() { m_Verts.Clear(); m_Lines.Clear(); }
         public void GetLines(List<UILineInfo> lines) { lines.Clear(); lines.AddRange(m_Lines); }
 
-        sealed class Run { public int size; public float lineH; public float[] adv; public Color32[] col; public List<int> starts; }
+        sealed class Run { public float[] adv; public Color32[] col; public List<int> starts; }
 
         static float Scale(TextGenerationSettings s) => s.scaleFactor > 0 ? s.scaleFactor : 1f;
         static int PixelSize(TextGenerationSettings s, int size)
         {
-            if (size <= 0) size = s.font != null ? s.font.fontSize : 14;
+            if (size <= 0) size = Font.DefaultSize;
             return Math.Max(1, Mathf.RoundToInt(size * Scale(s)));
         }
         static bool Wide(char c) => c >= 0x2E80;
@@ -125,12 +101,12 @@ namespace UnityEngine
         static Run Layout(string s, TextGenerationSettings st, int size, bool wrap, float width)
         {
             int n = s.Length;
-            var r = new Run { size = size, lineH = size * st.lineSpacing, adv = new float[n], col = new Color32[n], starts = new List<int> { 0 } };
+            var r = new Run { adv = new float[n], col = new Color32[n], starts = new List<int> { 0 } };
             var colors = new Stack<Color32>();
             Color32 cur = st.color;
             for (int i = 0; i < n;)
             {
-                if (st.richText && s[i] == '<')
+                if (s[i] == '<')
                 {
                     var m = s_Tag.Match(s, i);
                     if (m.Success)
@@ -192,47 +168,27 @@ namespace UnityEngine
 
         public bool Populate(string str, TextGenerationSettings settings)
         {
-            Invalidate();
+            m_Verts.Clear(); m_Lines.Clear();
             string s = str ?? "";
             var st = settings;
-            float scale = Scale(st);
-            var ext = st.generationExtents * scale;
-            bool wrap = st.horizontalOverflow == HorizontalWrapMode.Wrap && ext.x > 0;
+            var ext = st.generationExtents * Scale(st);
             int size = PixelSize(st, st.fontSize);
-            Run run = null;
-            if (st.resizeTextForBestFit)
-            {
-                int min = PixelSize(st, st.resizeTextMinSize), max = Math.Max(min, PixelSize(st, st.resizeTextMaxSize));
-                for (size = max; size >= min; size--)
-                {
-                    run = Layout(s, st, size, wrap, ext.x);
-                    bool fitsW = wrap || MaxWidth(run, s.Length) <= ext.x + 0.001f;
-                    if (fitsW && run.starts.Count * run.lineH <= ext.y + 0.001f) break;
-                }
-                if (size < min) size = min;
-            }
-            if (run == null || run.size != size) run = Layout(s, st, size, wrap, ext.x);
-            fontSizeUsedForBestFit = Mathf.RoundToInt(size / scale);
-            if (st.font != null) st.font.RequestCharactersInTexture(s, size, st.fontStyle);
+            var run = Layout(s, st, size, ext.x > 0, ext.x);
+            if (st.font != null) st.font.RequestCharactersInTexture(s, size);
 
-            int lineCount = run.starts.Count;
-            if (st.verticalOverflow == VerticalWrapMode.Truncate && run.lineH > 0)
-                lineCount = Math.Min(lineCount, (int)Math.Floor((ext.y + 0.001f) / run.lineH));
+            int lineCount = Math.Min(run.starts.Count, (int)Math.Floor((ext.y + 0.001f) / size));
             var rect = new Rect(-st.pivot.x * ext.x, -st.pivot.y * ext.y, ext.x, ext.y);
-            int a = (int)st.textAnchor;
-            float ax = (a % 3) * 0.5f, ay = (a / 3) * 0.5f;
-            float top = rect.yMax - (ext.y - lineCount * run.lineH) * ay;
-            var q = UIVertex.simpleVert;
+            var q = new UIVertex();
             for (int L = 0; L < lineCount; L++)
             {
                 int from = run.starts[L], to = End(run, L, s.Length);
-                float x = rect.xMin + (ext.x - LineWidth(run, from, to)) * ax;
-                float y = top - L * run.lineH, y1 = y - size;
-                m_Lines.Add(new UILineInfo { startCharIdx = from, height = Mathf.RoundToInt(run.lineH), topY = y, leading = run.lineH - size });
+                float x = rect.xMin;
+                float y = rect.yMax - L * (float)size, y1 = y - size;
+                m_Lines.Add(new UILineInfo { startCharIdx = from, height = size, topY = y });
                 for (int i = from; i < to; i++)
                 {
                     float x1 = x + run.adv[i];
-                    var g = Font.Glyph(s[i], size, st.fontStyle);
+                    var g = Font.Glyph(s[i], size);
                     q.color = run.col[i];
                     q.position = new Vector3(x, y); q.uv0 = g.uvTopLeft; m_Verts.Add(q);
                     q.position = new Vector3(x1, y); q.uv0 = g.uvTopRight; m_Verts.Add(q);
@@ -263,8 +219,8 @@ namespace UnityEngine
             string s = str ?? "";
             if (s.Length == 0) return 0;
             float w = settings.generationExtents.x * Scale(settings);
-            var r = Layout(s, settings, PixelSize(settings, settings.fontSize), settings.horizontalOverflow == HorizontalWrapMode.Wrap && w > 0, w);
-            return r.starts.Count * r.lineH;
+            int size = PixelSize(settings, settings.fontSize);
+            return Layout(s, settings, size, w > 0, w).starts.Count * (float)size;
         }
     }
 }
@@ -276,13 +232,7 @@ namespace UnityEngine.UI
     {
         [SerializeField] protected string m_Text = string.Empty;
         [SerializeField] Font m_Font = Font.s_Default;
-        [SerializeField] int m_FontSize = 14, m_MinSize = 10, m_MaxSize = 40;
-        [SerializeField] FontStyle m_FontStyle = FontStyle.Normal;
-        [SerializeField] float m_LineSpacing = 1f;
-        [SerializeField] bool m_RichText = true, m_BestFit;
-        [SerializeField] TextAnchor m_Alignment = TextAnchor.UpperLeft;
-        [SerializeField] HorizontalWrapMode m_HorizontalOverflow = HorizontalWrapMode.Wrap;
-        [SerializeField] VerticalWrapMode m_VerticalOverflow = VerticalWrapMode.Truncate;
+        [SerializeField] int m_FontSize = 14;
         TextGenerator m_TextCache, m_TextCacheForLayout;
 
         protected Text() { }
@@ -300,35 +250,18 @@ namespace UnityEngine.UI
                 else if (m_Text == value) return;
                 else m_Text = value;
                 SetVerticesDirty();
-                SetLayoutDirty();
             }
         }
         public Font font { get { return m_Font; } set { if (m_Font == value) return; m_Font = value; SetAllDirty(); } }
-        public int fontSize { get { return m_FontSize; } set { if (m_FontSize == value) return; m_FontSize = value; Changed(); } }
-        public FontStyle fontStyle { get { return m_FontStyle; } set { if (m_FontStyle == value) return; m_FontStyle = value; Changed(); } }
-        public float lineSpacing { get { return m_LineSpacing; } set { if (m_LineSpacing == value) return; m_LineSpacing = value; Changed(); } }
-        public bool supportRichText { get { return m_RichText; } set { if (m_RichText == value) return; m_RichText = value; Changed(); } }
-        public bool resizeTextForBestFit { get { return m_BestFit; } set { if (m_BestFit == value) return; m_BestFit = value; Changed(); } }
-        public int resizeTextMinSize { get { return m_MinSize; } set { if (m_MinSize == value) return; m_MinSize = value; Changed(); } }
-        public int resizeTextMaxSize { get { return m_MaxSize; } set { if (m_MaxSize == value) return; m_MaxSize = value; Changed(); } }
-        public TextAnchor alignment { get { return m_Alignment; } set { if (m_Alignment == value) return; m_Alignment = value; Changed(); } }
-        public HorizontalWrapMode horizontalOverflow { get { return m_HorizontalOverflow; } set { if (m_HorizontalOverflow == value) return; m_HorizontalOverflow = value; Changed(); } }
-        public VerticalWrapMode verticalOverflow { get { return m_VerticalOverflow; } set { if (m_VerticalOverflow == value) return; m_VerticalOverflow = value; Changed(); } }
-        void Changed() { SetVerticesDirty(); SetLayoutDirty(); }
+        public int fontSize { get { return m_FontSize; } set { if (m_FontSize == value) return; m_FontSize = value; SetVerticesDirty(); } }
+        public FontStyle fontStyle => FontStyle.Normal;
 
         /// <summary>The canvas scale factor (1 with no canvas): generator pixels per rect unit.</summary>
         public float pixelsPerUnit { get { var c = canvas; return c != null ? c.scaleFactor : 1f; } }
-        public virtual float preferredWidth => cachedTextGeneratorForLayout.GetPreferredWidth(m_Text, GetGenerationSettings(Vector2.zero)) / pixelsPerUnit;
-        public virtual float preferredHeight =>
-            cachedTextGeneratorForLayout.GetPreferredHeight(m_Text, GetGenerationSettings(new Vector2(GetPixelAdjustedRect().size.x, 0f))) / pixelsPerUnit;
 
         public TextGenerationSettings GetGenerationSettings(Vector2 extents) => new TextGenerationSettings
         {
-            generationExtents = extents, font = m_Font, fontSize = m_FontSize, resizeTextMinSize = m_MinSize, resizeTextMaxSize = m_MaxSize,
-            textAnchor = m_Alignment, scaleFactor = pixelsPerUnit, color = color,
-            pivot = rectTransform.pivot, richText = m_RichText, lineSpacing = m_LineSpacing, fontStyle = m_FontStyle,
-            resizeTextForBestFit = m_BestFit, updateBounds = false, horizontalOverflow = m_HorizontalOverflow,
-            verticalOverflow = m_VerticalOverflow, generateOutOfBounds = true
+            generationExtents = extents, font = m_Font, fontSize = m_FontSize, scaleFactor = pixelsPerUnit, color = color, pivot = rectTransform.pivot
         };
 
         /// <summary>Runs cachedTextGenerator over the rect and adds its quads, scaled back to rect units.</summary>
