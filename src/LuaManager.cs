@@ -163,7 +163,8 @@ public class LuaManager : MonoBehaviour
     {
         get
         {
-            // Built lazily. Without LuaJit it indexes every script under the LuaScript folder.
+            // Built lazily. Without LuaJit it indexes every script under the LuaScript folder, and
+            // the PreLoad group answers with the same entries.
             if (luaScriptPaths == null)
             {
                 luaScriptPaths = new Dictionary<string, Dictionary<string, string>>();
@@ -195,6 +196,7 @@ public class LuaManager : MonoBehaviour
         {
             lsp[tag][name] = name.Replace(".", "/") + ".lua";
         }
+        lsp["PreLoad"] = lsp[tag];
     }
     /// <summary>
     /// Expects a JSON array of {tag, name, path}. Dictionary.Add throws on a name repeated within

@@ -105,34 +105,43 @@ return GameUtils.FormatSize(2048), GameUtils.FormatSize(1536 * 1024, 1), go.tran
     }
 
     [Fact]
-    public void LuaBehaviourForwardsFramesToItsTable()
+    public void LuaBehaviourBindsInTheShippedStartAndEachInstanceGetsEveryMessage()
     {
-        using var env = StartLua();
+        using var env = new TestEnv();
+        env.WriteSetting();
+        env.CopyShippedLua(env.Assets + "/LuaScript");
+        env.Start(() => env.Logged("Lua PreLoad Complete!!!"));
+        Assert.False(env.Logged("dont has Script: PreLoad"));
         Lua(@"
 LuaBehaviourModel = {}
 function LuaBehaviourModel.GetBehaviour(mb, name) return {mb = mb, name = name, log = {}, DeleteAllTimer = function() end} end
 Panel = {}
 function Panel.CreateBehaviour(t)
-  for _, n in ipairs({'Awake', 'OnEnable', 'Start', 'Update', 'LateUpdate', 'OnDisable', 'OnDestroy'}) do
+  for _, n in ipairs({'Awake', 'OnEnable', 'Start', 'FixedUpdate', 'Update', 'LateUpdate', 'OnGUI', 'OnDisable', 'OnDestroy'}) do
     t[n] = function() t.log[#t.log + 1] = n end
   end
 end");
-        var go = new GameObject("panel");
-        go.SetActive(false);
-        var b = go.AddComponent<LuaBehaviour>();
-        b.behaviourName = "Panel";
-        go.SetActive(true);
+        var prefab = new GameObject("panel");
+        prefab.SetActive(false);
+        ((LuaFunction)Lua("return function(go) go:AddComponent(GameUtils.GetClass('LuaBehaviour')).behaviourName = 'Panel' end")).call(prefab);
+        var a = Object.Instantiate(prefab);
+        var b = Object.Instantiate(prefab);
+        a.SetActive(true);
+        b.SetActive(true);
         Host.Step();
+        var t = GameUtils.GetLuaBehaviour(a);
+        var tb = GameUtils.GetLuaBehaviour(b);
+        Assert.Same(t, GameUtils.GetLuaBehaviours(a)[0]);
+        Assert.Same(t, GameUtils.GetLuaBehaviour(a, "Panel"));
+        Assert.NotSame(t, tb);
+        Object.Destroy(a);
+        Object.Destroy(b);
         Host.Step();
-        go.SetActive(false);
-        Host.Step();
-        var t = GameUtils.GetLuaBehaviour(go);
-        Assert.Same(t, GameUtils.GetLuaBehaviours(go)[0]);
-        Assert.Same(t, GameUtils.GetLuaBehaviour(go, "Panel"));
-        Object.Destroy(go);
-        Host.Step();
-        var f = (LuaFunction)Lua("return function(t) return table.concat(t.log, ','), t.name, t.mb.behaviourName end");
-        Assert.Equal(new object[] { "Awake,OnEnable,Start,Update,LateUpdate,Update,LateUpdate,OnDisable,OnDestroy", "Panel", "Panel" }, f.call(t));
+        var log = (LuaFunction)Lua("return function(t) return table.concat(t.log, ','), t.name end");
+        const string frame = ",FixedUpdate,Update,LateUpdate,OnGUI";
+        foreach (var table in new[] { t, tb })
+            Assert.Equal(new object[] { "Awake,OnEnable,Start" + frame + frame + ",OnDisable,OnDestroy", "Panel" }, log.call(table));
+        Assert.Null(prefab.GetComponent<LuaBehaviour>().luaTable);
     }
 
     [Fact]

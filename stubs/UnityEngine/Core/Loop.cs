@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's player loop: MonoBehaviour messages (Awake, OnEnable, Start,
-// Update, LateUpdate, OnDisable, OnDestroy), coroutines, Invoke timers and Time.
+// FixedUpdate, Update, LateUpdate, OnGUI, OnDisable, OnDestroy), coroutines, Invoke timers and Time.
 // Host.Step() advances one frame; the host program (examples/Player) and the tests call it.
 using System;
 using System.Collections;
@@ -47,19 +47,26 @@ namespace UnityEngine
             return s_Methods[(type, name)] = m;
         }
 
-        /// <summary>Runs one frame: Start, Update, coroutines, timers, LateUpdate, end of frame, destroys.</summary>
+        /// <summary>Runs one frame: Start, FixedUpdate, Update, coroutines, timers, LateUpdate, end of frame, OnGUI, destroys.</summary>
         public static void Step(float deltaTime = 1f / 30f)
         {
             Time.Advance(deltaTime);
             frameCount++;
             foreach (var b in Live()) if (!b.m_Started && b.isActiveAndEnabled) { b.m_Started = true; Send(b, "Start"); }
-            foreach (var b in Live()) if (b.m_Started && b.isActiveAndEnabled) Send(b, "Update");
+            SendAll("FixedUpdate");
+            SendAll("Update");
             RunTimers();
             RunCoroutines(false);
-            foreach (var b in Live()) if (b.m_Started && b.isActiveAndEnabled) Send(b, "LateUpdate");
+            SendAll("LateUpdate");
             s_EndOfFrame?.Invoke();
+            SendAll("OnGUI");
             RunCoroutines(true);
             FlushDestroys();
+        }
+
+        static void SendAll(string message)
+        {
+            foreach (var b in Live()) if (b.m_Started && b.isActiveAndEnabled) Send(b, message);
         }
 
         static Behaviour[] Live()

@@ -193,13 +193,23 @@ namespace UnityEngine
             for (var t = o.GetType(); t != null && t.Assembly != typeof(Object).Assembly; t = t.BaseType)
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if ((!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) || f.IsNotSerialized || f.IsInitOnly || f.GetValue(o) != null) continue;
+                    if (!IsSerialized(f) || f.GetValue(o) != null) continue;
                     var ft = f.FieldType;
                     if (ft == typeof(string)) f.SetValue(o, "");
                     else if (ft.IsArray && ft.GetArrayRank() == 1) f.SetValue(o, Array.CreateInstance(ft.GetElementType(), 0));
                     else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(o, Activator.CreateInstance(ft));
-                    else if (ft.IsClass && ft.IsSerializable && !typeof(Object).IsAssignableFrom(ft) && !typeof(Delegate).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null) f.SetValue(o, Activator.CreateInstance(ft));
+                    else if (ft.IsClass && ft.IsSerializable && !typeof(Object).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null) f.SetValue(o, Activator.CreateInstance(ft));
                 }
+        }
+
+        // A public or [SerializeField] field of a type the engine serializes (also as an array or List element).
+        internal static bool IsSerialized(FieldInfo f)
+        {
+            if ((!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) || f.IsNotSerialized || f.IsInitOnly) return false;
+            var t = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType;
+            if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) t = t.GetGenericArguments()[0];
+            return t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t) || (t.IsValueType && t.Assembly == typeof(Object).Assembly)
+                || (t.IsSerializable && t.Assembly != typeof(object).Assembly && !typeof(Delegate).IsAssignableFrom(t));
         }
 
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
@@ -304,9 +314,14 @@ namespace UnityEngine
         public T[] GetComponentsInParent<T>(bool includeInactive = false) => gameObject.GetComponentsInParent<T>(includeInactive);
         public void SendMessage(string methodName, object value = null) => gameObject.SendMessage(methodName, value);
 
+        // As the engine clones: serialized fields are copied, the other fields of the project's types are as a new instance has them.
         internal Component CloneFor(GameObject go)
         {
             var c = (Component)MemberwiseClone();
+            var fresh = Activator.CreateInstance(GetType(), true);
+            for (var t = GetType(); t.Assembly != typeof(Object).Assembly; t = t.BaseType)
+                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    if (!GameObject.IsSerialized(f)) f.SetValue(c, f.GetValue(fresh));
             c.m_InstanceID = NextId();
             c.gameObject = go;
             if (c is Behaviour b) b.ResetState();
