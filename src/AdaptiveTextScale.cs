@@ -25,8 +25,8 @@ public class AdaptiveTextScale : MonoBehaviour
         txt.RegisterDirtyVerticesCallback(SetTextScale);
     }
 
-    [ContextMenu("OnDisable")]
-    void OnDisable()
+    [ContextMenu("OnDesable")]
+    void OnDesable()
     {
         txt.UnregisterDirtyVerticesCallback(SetTextScale);
     }

@@ -32,8 +32,8 @@ public class AdaptiveTextSize : MonoBehaviour
         txt.RegisterDirtyVerticesCallback(SetTextSize);
     }
 
-    [ContextMenu("OnDisable")]
-    void OnDisable()
+    [ContextMenu("OnDesable")]
+    void OnDesable()
     {
         txt.UnregisterDirtyVerticesCallback(SetTextSize);
     }

@@ -255,7 +255,12 @@ public class Connector
             ReceiveResult(ex.SocketErrorCode);
             return;
         }
-        // A length of 0 (peer closed) still reports success and posts another read.
+        // A length of 0 means the peer closed: it is reported as a closed connection and no read follows.
+        if (length == 0)
+        {
+            ReceiveResult(SocketError.Disconnecting);
+            return;
+        }
         ReceiveResult();
         if (length > 0)
         {

@@ -268,6 +268,7 @@ public class GameInit : MonoBehaviour
         {
             a?.Invoke();
         }
+        HandlerQueue.main.Handle();
     }
     public void Test()
     {

@@ -1182,7 +1182,7 @@ public static class GameUtils {
         }
         if (pngByte[0] == 0x47 && pngByte[1] == 0x49 && pngByte[2] == 0x46 && pngByte[3] == 0x38
             && (pngByte[4] == 0x39 || pngByte[4] == 0x37) && pngByte[5] == 0x61) {
-            return "jif";
+            return "gif";
         }
         if (pngByte[0] == 0x42 && pngByte[1] == 0x4D) {
             return "bmp";

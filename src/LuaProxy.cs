@@ -23,9 +23,7 @@ public class LuaProxy
     /// <returns></returns>
     public static int ToInt(object o)
     {
-        // Unboxing cast: it throws unless o is a boxed int exactly, for example a boxed double or
-        // long.
-        return (int)o;
+        return System.Convert.ToInt32(o);
 
     }
 

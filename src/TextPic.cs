@@ -143,9 +143,10 @@ public class TextPic : Text, IPointerClickHandler
                             img.sprite = null;
                             img.enabled = false;
                             }
-                        });
+                        }, () => { img.sprite = null; img.enabled = false; });
                     }
                 }
+            else { img.enabled = true; }
             // Anchoring to the label's pivot matches the coordinate space of the generated text
             // vertices.
             img.rectTransform.anchorMax = this.rectTransform.pivot;

@@ -51,13 +51,12 @@ namespace CSJ
         }
 
         /// <summary>
-        /// The string is built by hand. For true, 10, "coin" it becomes
-        /// {"rewardVerify":True,"rewardAmount":10,"rewardName":coin.
+        /// For true, 10, "coin" the JSON is {"rewardVerify":true,"rewardAmount":10,"rewardName":"coin"}.
         /// </summary>
         public void OnRewardVerify(bool rewardVerify, int rewardAmount, string rewardName)
         {
             Debug.Log("验证:" + rewardVerify + " 数量:" + rewardAmount + " 名称:" + rewardName);
-            string json = "{\"rewardVerify\":" + rewardVerify + ",\"rewardAmount\":" + rewardAmount + ",\"rewardName\":" + rewardName + "";
+            string json = LitJson.JsonMapper.ToJson(new { rewardVerify, rewardAmount, rewardName });
             ActionManager.GetActionManager().OnVerifyAction(json);
         }
     }

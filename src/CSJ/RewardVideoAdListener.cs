@@ -13,14 +13,13 @@ namespace CSJ
         }
 
         /// <summary>
-        /// The code and message are forwarded as one concatenated string, not as separate
-        /// arguments.
+        /// The code and message are forwarded as one JSON string, not as separate arguments.
         /// </summary>
         public void OnError(int code, string message)
         {
             Debug.LogError("奖励错误: " + message);
 
-            string json = "{\"code\":" + code + ",\"message\":" + message + "";
+            string json = LitJson.JsonMapper.ToJson(new { code, message });
             ActionManager.GetActionManager().OnErrorAction(json);
         }
 

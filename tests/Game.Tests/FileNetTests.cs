@@ -315,7 +315,7 @@ public class FileNetTests
     }
 
     [Fact]
-    public void ConnectorReportsARefusedConnectAsItsSocketError()
+    public void ConnectorReportsARefusedConnectAndAPeerCloseAsSocketErrors()
     {
         using var env = new TestEnv();
         new GameObject("GameInit").AddComponent<GameInit>();
@@ -324,6 +324,20 @@ public class FileNetTests
         TestEnv.Run(() => result.Count == 1);
         Assert.Equal((int)SocketError.ConnectionRefused, result[0]);
         Assert.False(con.m_blConnected);
+
+        var server = new TcpListener(IPAddress.Loopback, 0);
+        server.Start();
+        try
+        {
+            var received = new List<int>();
+            con = new Connector("127.0.0.1", ((IPEndPoint)server.LocalEndpoint).Port, b => { }, null, received.Add);
+            server.AcceptTcpClient().Close();
+            TestEnv.Run(() => received.Count > 0);
+            for (int i = 0; i < 5; i++) { Host.Step(); Thread.Sleep(5); }
+            Assert.Equal(new[] { (int)SocketError.Disconnecting }, received);
+            Assert.False(con.m_blConnected);
+        }
+        finally { server.Stop(); }
     }
 
     [Fact]

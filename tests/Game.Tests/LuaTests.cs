@@ -108,9 +108,7 @@ return GameUtils.FormatSize(2048), GameUtils.FormatSize(1536 * 1024, 1), go.tran
     public void LuaBehaviourBindsInTheShippedStartAndEachInstanceGetsEveryMessage()
     {
         using var env = new TestEnv();
-        env.WriteSetting();
-        env.CopyShippedLua(env.Assets + "/LuaScript");
-        env.Start(() => env.Logged("Lua PreLoad Complete!!!"));
+        env.StartShipped();
         Assert.False(env.Logged("dont has Script: PreLoad"));
         Lua(@"
 LuaBehaviourModel = {}

@@ -190,7 +190,7 @@ public class SdkTests
         {
             manager.LoadRewardAd("945");
             Assert.Null(manager.rewardAd);
-            Assert.Equal("error {\"code\":-1,\"message\":no ad", got.Single());
+            Assert.Equal("error {\"code\":-1,\"message\":\"no ad\"}", got.Single());
 
             AdNative.DeliverAds = true;
             manager.LoadRewardAd("945");
@@ -201,7 +201,7 @@ public class SdkTests
             ad.VerifyReward(true, 10, "coin");
             actions.SetCloseAction(() => got.Add("close " + (manager.rewardAd == null)));
             ad.Close();
-            Assert.Equal(new[] { "show", "complete", "verify {\"rewardVerify\":True,\"rewardAmount\":10,\"rewardName\":coin", "close True" }, got.Skip(1));
+            Assert.Equal(new[] { "show", "complete", "verify {\"rewardVerify\":true,\"rewardAmount\":10,\"rewardName\":\"coin\"}", "close True" }, got.Skip(1));
             manager.ShowRewardAd();
             Assert.True(env.Logged("请先加载激励视频广告"));
         }
@@ -246,9 +246,9 @@ public class SdkTests
             manager.LoadNativeAd("948");
             var calls = AndroidJavaObject.calls.Skip(from).Select(c => c.className + "#" + c.methodName).ToList();
             Assert.Equal(new[] { "com.plugin.SplashAdManager#showSplashAd", "com.plugin.SplashAdManager#dismissSplashAd",
-                "java.util.ArrayList#<init>", "java.util.ArrayList#size" }, calls);
-            // The device bridge answers size() with its default 0, so no native ad is stored.
-            Assert.Null(manager.mBannerAd);
+                "java.lang.Object#<init>", "java.util.ArrayList#<init>", "java.util.ArrayList#size", "java.util.ArrayList#get", "java.util.ArrayList#get" }, calls);
+            Assert.NotNull(manager.mBannerAd);
+            Assert.Same(manager.mBannerAd, manager.mIntersititialAd);
         }
         finally { AdNative.DeliverAds = false; AdNative.SplashInteractionType = 0; actions.InitADAction(); }
     }

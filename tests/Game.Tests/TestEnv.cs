@@ -60,6 +60,14 @@ public class TestEnv : IDisposable
         Run(until, maxFrames);
     }
 
+    /// <summary>Starts with the shipped settings and scripts (folder mode) until Lua has loaded.</summary>
+    public void StartShipped()
+    {
+        WriteSetting();
+        CopyShippedLua(Assets + "/LuaScript");
+        Start(() => Logged("Lua PreLoad Complete!!!"));
+    }
+
     public static void Run(Func<bool> until, int maxFrames = 300)
     {
         for (int i = 0; i < maxFrames && !until(); i++)

@@ -20,7 +20,7 @@ public class TextMeshTests
         GameInit.InitSetting = "{\"UseAssetBundle\":false}";
         Png(env.Assets + "/Resources/Icons/face.png", Tex(16, 8, Color.red));
         Png(env.Assets + "/Resources/Atlas/ui/star.png", Tex(4, 4, Color.blue));
-        var pic = UI<TextPic>("pic", 200, 100);
+        var pic = UI<TextPic>("pic", 200, 100, OnCanvas());
         pic.fontSize = 20;
         pic.text = "Hi<image source=Icons/face width=30 height=20/>!<image source=Atlas/ui/star width=20 height=20/>ok";
         Canvas.ForceUpdateCanvases();
@@ -37,6 +37,16 @@ public class TextMeshTests
         Assert.All(Enumerable.Range(24, 8), i => Eq(P(pic, i), -30, 30));
         Eq(P(pic, 32), -20, 50);
         Assert.Equal("Hi<image source=Icons/face width=30 height=20/>!<image source=Atlas/ui/star width=20 height=20/>ok", pic.text);
+
+        // A slot already showing its sprite stays shown after a text change; a missing sprite hides its slot.
+        Png(env.Assets + "/Resources/smile.png", Tex(2, 2, Color.green));
+        pic.text = "<image source=smile width=10 height=10/>";
+        Host.Step();
+        pic.text = "a<image source=smile width=10 height=10/><image source=Icons/face width=9 height=9/><image source=Icons/none width=10 height=10/>";
+        Host.Step();
+        imgs = pic.GetComponentsInChildren<Image>();
+        Assert.True(imgs[0].enabled && imgs[0].sprite.name == "smile");
+        Assert.False(imgs[2].enabled);
     }
 
     [Fact]
@@ -249,10 +259,10 @@ public class TextMeshTests
     }
 
     [Fact]
-    public void AdaptiveTextSizeFollowsTheTextUntilDisabled()
+    public void AdaptiveTextSizeFollowsTheTextAfterHideAndShow()
     {
         using var env = new TestEnv();
-        var label = UI<Text>("t", 300, 40);
+        var label = UI<Text>("t", 300, 40, OnCanvas());
         label.fontSize = 20;
         label.text = "abc";
         var fit = label.gameObject.AddComponent<AdaptiveTextSize>();
@@ -261,17 +271,18 @@ public class TextMeshTests
 
         label.text = "aaaa bbbb cccc dddd eeee ffff gggg hhhh"; // 390 wide: keeps 300 and wraps to 2 lines
         Assert.Equal(new Vector2(300, 41), label.rectTransform.sizeDelta);
-        fit.enabled = false;
-        label.text = "z";
-        Assert.Equal(new Vector2(300, 41), label.rectTransform.sizeDelta);
+        label.gameObject.SetActive(false);
+        label.gameObject.SetActive(true);
+        label.text = "abcdefg";
+        Assert.Equal(new Vector2(71, 21), label.rectTransform.sizeDelta);
     }
 
     [Fact]
-    public void AdaptiveTextScaleShrinksFromLuaAndStopsWhenDisabled()
+    public void AdaptiveTextScaleShrinksFromLuaAfterHideAndShow()
     {
         using var env = new TestEnv();
         StartGame(env);
-        var label = UI<Text>("t", 100, 30);
+        var label = UI<Text>("t", 100, 30, OnCanvas());
         label.fontSize = 20;
         label.text = "twelve chars";
         var fit = label.gameObject.AddComponent<AdaptiveTextScale>();
@@ -284,9 +295,10 @@ public class TextMeshTests
         Assert.Equal(0.9f, label.transform.localScale.x, 0.001f);
         label.text = "thirteen char"; // 130 x 0.9 is still over 100
         Assert.Equal(0.81f, label.transform.localScale.x, 0.001f);
-        fit.enabled = false;
-        label.text = "a much longer text than before";
-        Assert.Equal(0.81f, label.transform.localScale.x, 0.001f);
+        label.gameObject.SetActive(false);
+        label.gameObject.SetActive(true);
+        label.text = "fourteen chars";
+        Assert.Equal(0.6561f, label.transform.localScale.x, 0.001f);
     }
 
     [Fact]
@@ -418,6 +430,8 @@ public class TextMeshTests
         ((RectTransform)go.transform).sizeDelta = new Vector2(w, h);
         return go.AddComponent<T>();
     }
+
+    static Transform OnCanvas() => new GameObject("canvas", typeof(RectTransform), typeof(Canvas)).transform;
 
     static Texture2D Tex(int w, int h, Color c)
     {

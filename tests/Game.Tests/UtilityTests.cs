@@ -228,7 +228,7 @@ public class UtilityTests
         var jpg = GameUtils.EncodeToJPG(tex, 90);
         Assert.True(GameUtils.LoadImage(loaded, jpg, false));
         Assert.Equal(3, loaded.width);
-        Assert.Equal(new[] { "png", "jpg", "jif", "bmp", "" }, new[] { png, jpg, Encoding.ASCII.GetBytes("GIF89a.."),
+        Assert.Equal(new[] { "png", "jpg", "gif", "bmp", "" }, new[] { png, jpg, Encoding.ASCII.GetBytes("GIF89a.."),
             Encoding.ASCII.GetBytes("BM......"), new byte[8] }.Select(GameUtils.GetImageType));
         Assert.Equal(new[] { 3, 2 }, GameUtils.EncodeToTGA(tex).Skip(12).Where((b, i) => i % 2 == 0).Take(2).Select(b => (int)b));
         var sprite = GameUtils.ToSprite(tex);
@@ -384,8 +384,8 @@ public class UtilityTests
                 LuaBit.bAndString('ab', 'c') .. LuaBit.bOrString('@', 'a!') .. LuaBit.bXorString('aB', 'B'),
                 LuaProxy.GetStrLength('ab中文'), LuaProxy.Substring('ab中文', 0, 5), LuaProxy.Substring1('abcdef', 1, 3),
                 LuaProxy.Length('abc') .. #LuaProxy.CreateBytes(2), table.concat({ LuaProxy.GetStrChar('x中')[0], LuaProxy.GetStrChar('x中')[1] }),
-                LuaProxy.IsMatchString('a12', '^a\\d+$'), tostring(LuaProxy.ToIntJson(-2.9))");
-        Assert.Equal(new object[] { "0F00 FFFF33 F0FF33 00F0", 2.0, 8.0, 15.0, 5.0, -1.0, 0.0, "aa!#B", 6.0, "ab中", "bcd", "32", "x中", true, "-2" }, r);
+                LuaProxy.IsMatchString('a12', '^a\\d+$'), tostring(LuaProxy.ToIntJson(-2.9)), LuaProxy.ToInt(7)");
+        Assert.Equal(new object[] { "0F00 FFFF33 F0FF33 00F0", 2.0, 8.0, 15.0, 5.0, -1.0, 0.0, "aa!#B", 6.0, "ab中", "bcd", "32", "x中", true, "-2", 7.0 }, r);
     }
 
     [Fact]
@@ -423,17 +423,18 @@ public class UtilityTests
     }
 
     [Fact]
-    public void ThreadPoolCallbackRunsInHandlerQueueHandleOnTheCallingThread()
+    public void ThreadPoolCallbackRunsInAFrameOnTheMainThread()
     {
         using var env = new TestEnv();
+        env.StartShipped();
         var gate = new System.Threading.ManualResetEventSlim();
         int worker = 0, callback = 0, failed = 0;
         global::ThreadPool.Start(() => { gate.Wait(); worker = Environment.CurrentManagedThreadId; }, () => callback = Environment.CurrentManagedThreadId);
         global::ThreadPool.Start(() => throw new InvalidOperationException("boom"), () => failed = 1);
-        HandlerQueue.main.Handle();
+        Host.Step();
         Assert.Equal(0, callback);
         gate.Set();
-        for (int i = 0; i < 500 && (callback == 0 || !env.Logged("boom")); i++) { System.Threading.Thread.Sleep(10); HandlerQueue.main.Handle(); }
+        TestEnv.Run(() => callback != 0 && env.Logged("boom"));
         Assert.Equal(Environment.CurrentManagedThreadId, callback);
         Assert.NotEqual(worker, callback);
         Assert.Equal(0, failed);

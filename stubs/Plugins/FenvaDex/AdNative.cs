@@ -70,8 +70,7 @@ namespace FenvaDex.Union
 
         /// <summary>
         /// listener must be an INativeAdListener (in src, so taken as object like LoadSplashAd's).
-        /// A delivered load passes a Java list of the native ads; it is a device-bridge object
-        /// (AndroidJavaObject), so what it answers to size/get is the bridge's default.
+        /// A delivered load passes a Java list holding one native ad.
         /// </summary>
         public void LoadNativeAd(AdSlot adSlot, object listener)
         {
@@ -82,7 +81,24 @@ namespace FenvaDex.Union
                 Call(onError, listener, NoAdCode, NoAdMessage);
                 return;
             }
-            Call(onLoad, listener, new AndroidJavaObject("java.util.ArrayList"), new NativeAd());
+            Call(onLoad, listener, new NativeAdList(), new NativeAd());
+        }
+
+        /// <summary>
+        /// The Java list of a delivered native load: size() answers 1 and get(0) the one ad.
+        /// </summary>
+        private sealed class NativeAdList : AndroidJavaObject
+        {
+            private readonly AndroidJavaObject ad = new AndroidJavaObject("java.lang.Object");
+
+            public NativeAdList() : base("java.util.ArrayList") { }
+
+            public override T Call<T>(string methodName, params object[] args)
+            {
+                base.Call<T>(methodName, args);
+                object answer = methodName == "size" ? 1 : methodName == "get" && (int)args[0] == 0 ? ad : null;
+                return (T)answer;
+            }
         }
 
         private static bool Delivers(AdSlot adSlot)

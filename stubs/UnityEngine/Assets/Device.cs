@@ -35,7 +35,7 @@ namespace UnityEngine
         void Record(string method, object[] args, bool isStatic) => Record<object>(method, args, isStatic);
 
         public void Call(string methodName, params object[] args) => Record(methodName, args, false);
-        public T Call<T>(string methodName, params object[] args) => Record<T>(methodName, args, false);
+        public virtual T Call<T>(string methodName, params object[] args) => Record<T>(methodName, args, false);
         public void CallStatic(string methodName, params object[] args) => Record(methodName, args, true);
         public T CallStatic<T>(string methodName, params object[] args) => Record<T>(methodName, args, true);
     }
