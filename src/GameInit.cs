@@ -115,7 +115,7 @@ public class GameInit : MonoBehaviour
         {
             if (initSetting.ContainsKey("bgMusicVolume"))
             {
-                return (float)((double)initSetting["bgMusicVolume"]);
+                return (float)Convert.ToDouble(initSetting["bgMusicVolume"].ToString());
             }
             else
             {
@@ -129,7 +129,7 @@ public class GameInit : MonoBehaviour
         {
             if (initSetting.ContainsKey("soundEffectVolume"))
             {
-                return (float)((double)initSetting["soundEffectVolume"]);
+                return (float)Convert.ToDouble(initSetting["soundEffectVolume"].ToString());
             }
             else
             {
@@ -266,7 +266,14 @@ public class GameInit : MonoBehaviour
         }
         foreach (var a in actions)
         {
-            a?.Invoke();
+            try
+            {
+                a?.Invoke();
+            }
+            catch (Exception e)
+            {
+                GameDebug.LogException(e);
+            }
         }
         HandlerQueue.main.Handle();
     }
@@ -286,13 +293,16 @@ public class GameInit : MonoBehaviour
     static List<Action<bool>> actionFocusPool = new List<Action<bool>>();
     public static void AddFocus(Action<bool> fun)
     {
-        actionFocusPool.Add(fun);
+        lock (actionFocusPool)
+        {
+            actionFocusPool.Add(fun);
+        }
     }
     private void OnApplicationFocus(bool b)
     {
         lock (actionFocusPool)
         {
-            foreach (var a in actionFocusPool)
+            foreach (var a in actionFocusPool.ToArray())
             {
                 a?.Invoke(b);
             }

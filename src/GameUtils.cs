@@ -1065,7 +1065,7 @@ public static class GameUtils {
     public static void DoLoopRotate(Transform trans, float x, float y, float z, float duration)
     {
         trans.DOKill();
-        trans.DOLocalRotate(new Vector3(x, y, z), duration, RotateMode.Fast).SetLoops(-1).SetEase(Ease.Linear);
+        trans.DOLocalRotate(new Vector3(x, y, z), duration, RotateMode.FastBeyond360).SetLoops(-1).SetEase(Ease.Linear);
     }
 
     public static void Kill_Tweener(Tweener tweeer)

@@ -62,7 +62,7 @@ public class MonoBehaviourMessages : MonoBehaviour
         {
             tempMB = Actions.GetBehaviour(i);
 
-            b = tempMB != null && tempMB.enabled && tempMB.gameObject!=null && tempMB.gameObject.activeSelf;
+            b = tempMB != null && tempMB.enabled && tempMB.gameObject!=null && tempMB.gameObject.activeInHierarchy;
 
             if (b)
             {
@@ -230,7 +230,7 @@ public class LuaBehaviour : MonoBehaviour
         {
             messagesFun["OnDestroy"].call();
         }
-        if (LuaSvr.mainState != null)
+        if (LuaSvr.mainState != null && luaTable != null)
         {
             ((LuaFunction)luaTable["DeleteAllTimer"]).call(luaTable);
         }

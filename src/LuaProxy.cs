@@ -99,12 +99,12 @@ public class LuaProxy
     public static string Substring(string str, int startIndex, int length)
     {
         StringBuilder sbStr = new StringBuilder();
-        // The width budget is length minus startIndex, and copying always begins at char 0. With
-        // (s, 0, 5), "ab中文" keeps "ab中", whose width is 4.
-        int myLength = length - startIndex;
+        // Copying begins at startIndex and keeps at most length in width. With (s, 0, 5),
+        // "ab中文" keeps "ab中", whose width is 4.
+        int myLength = length;
         int ilen = 0;
         Regex reg = new Regex(@"^[\u4E00-\u9FA5]{0,}$");
-        for (int i = 0; i < str.Length; i++)
+        for (int i = startIndex; i < str.Length; i++)
         {
             if (reg.IsMatch(str[i].ToString()))
                 ilen += 2;

@@ -40,7 +40,11 @@ public class HandlerQueue
         }
 
 		for (int i = 0; i < handlers.Count; ++i) {
-			handlers[i]();
+			try {
+				handlers[i]();
+			} catch (Exception e) {
+				GameDebug.LogException(e);
+			}
 		}
 	}
 }

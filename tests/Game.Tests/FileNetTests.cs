@@ -136,11 +136,14 @@ public class FileNetTests
         }));
         t.Start();
         t.Join();
+        GameInit.AddMessege(() => throw new InvalidOperationException("boom"));
+        GameInit.AddMessege(() => ran.Add("after boom"));
         Assert.Empty(ran);
         Host.Step();
-        Assert.Equal(new[] { "first@True" }, ran);
+        Assert.Equal(new[] { "first@True", "after boom" }, ran);
         Host.Step();
-        Assert.Equal(new[] { "first@True", "queued by first" }, ran);
+        Assert.Equal(new[] { "first@True", "after boom", "queued by first" }, ran);
+        Assert.True(env.Logged("boom"));
     }
 
     [Fact]

@@ -108,6 +108,8 @@ return GameUtils.FormatSize(2048), GameUtils.FormatSize(1536 * 1024, 1), go.tran
     public void LuaBehaviourBindsInTheShippedStartAndEachInstanceGetsEveryMessage()
     {
         using var env = new TestEnv();
+        typeof(LuaManager).GetField("bModelInit", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+        var early = new GameObject("early").AddComponent<LuaBehaviour>();
         env.StartShipped();
         Assert.False(env.Logged("dont has Script: PreLoad"));
         Lua(@"
@@ -132,13 +134,19 @@ end");
         Assert.Same(t, GameUtils.GetLuaBehaviours(a)[0]);
         Assert.Same(t, GameUtils.GetLuaBehaviour(a, "Panel"));
         Assert.NotSame(t, tb);
+        var holder = new GameObject("holder");
+        b.transform.SetParent(holder.transform);
+        holder.SetActive(false);
         Object.Destroy(a);
         Object.Destroy(b);
+        Object.Destroy(early.gameObject);
         Host.Step();
+        Assert.Null(early.luaTable);
+        Assert.False(env.Logged("NullReferenceException"));
         var log = (LuaFunction)Lua("return function(t) return table.concat(t.log, ','), t.name end");
         const string frame = ",FixedUpdate,Update,LateUpdate,OnGUI";
-        foreach (var table in new[] { t, tb })
-            Assert.Equal(new object[] { "Awake,OnEnable,Start" + frame + frame + ",OnDisable,OnDestroy", "Panel" }, log.call(table));
+        Assert.Equal(new object[] { "Awake,OnEnable,Start" + frame + frame + ",OnDisable,OnDestroy", "Panel" }, log.call(t));
+        Assert.Equal(new object[] { "Awake,OnEnable,Start" + frame + ",OnDisable,OnDestroy", "Panel" }, log.call(tb));
         Assert.Null(prefab.GetComponent<LuaBehaviour>().luaTable);
     }
 

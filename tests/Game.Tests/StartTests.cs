@@ -9,7 +9,7 @@ public class StartTests
     public void StartRunsInitLuaMainFromTheLuaScriptFolder()
     {
         using var env = new TestEnv();
-        env.WriteSetting(("GameDebug", false));
+        env.WriteSetting(("GameDebug", false), ("bgMusicVolume", 1));
         env.CopyShippedLua(env.Assets + "/LuaScript");
         env.Start(() => env.Logged("Lua PreLoad Complete!!!"));
 
@@ -17,6 +17,8 @@ public class StartTests
         Assert.Equal("", (string)GameInit.deviceInfo["channelCode"]);
         Assert.False(GameDebug.isEditor);
         Assert.Equal("default", GameInit.ChannelPackge);
+        Assert.Equal(1f, GameInit.bgMusicVolume);
+        Assert.Equal(0.5f, GameInit.soundEffectVolume);
     }
 
     [Fact]

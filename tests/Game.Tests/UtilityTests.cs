@@ -257,6 +257,8 @@ public class UtilityTests
         GameUtils.SequenceAppend(seq, 0.5f, Fn("seq = 'done'"));
         var spin = new GameObject("spin").transform;
         GameUtils.DoLoopRotate(spin, 0, 0, 90, 0.5f);
+        var turn = new GameObject("turn").transform;
+        GameUtils.DoLoopRotate(turn, 0, 0, 360, 0.5f);
         var big = new GameObject("big").transform;
         GameUtils.DoLocalScale(big, 3, 3, 3, 10);
 
@@ -274,6 +276,7 @@ public class UtilityTests
         Assert.Equal(1f, img.color.a);
         Assert.Equal(new object[] { true, true, true, true, true, 100.0, "done" }, Lua("return moved, anchored, sized, faded, counted, value, seq"));
         Near(45, spin.localEulerAngles.z);
+        Near(180, turn.localEulerAngles.z);
         Assert.Equal(1, DOTween.Kill(spin));
     }
 
@@ -382,10 +385,10 @@ public class UtilityTests
             return hex(LuaBit.bAndBytes(a, b)) .. ' ' .. hex(LuaBit.bOrBytes(a, b)) .. ' ' .. hex(LuaBit.bXorBytes(a, b)) .. ' ' .. hex(LuaBit.bNotBytes(b)),
                 LuaBit.bAnd(6, 3), LuaBit.bAndInt(12, 10), LuaBit.bOrLong(12, 3), LuaBit.bXorInt(6, 3), LuaBit.bNotInt(0), LuaBit.bNotLong(-1),
                 LuaBit.bAndString('ab', 'c') .. LuaBit.bOrString('@', 'a!') .. LuaBit.bXorString('aB', 'B'),
-                LuaProxy.GetStrLength('ab中文'), LuaProxy.Substring('ab中文', 0, 5), LuaProxy.Substring1('abcdef', 1, 3),
+                LuaProxy.GetStrLength('ab中文'), LuaProxy.Substring('ab中文', 0, 5), LuaProxy.Substring('ab中文', 1, 3), LuaProxy.Substring1('abcdef', 1, 3),
                 LuaProxy.Length('abc') .. #LuaProxy.CreateBytes(2), table.concat({ LuaProxy.GetStrChar('x中')[0], LuaProxy.GetStrChar('x中')[1] }),
                 LuaProxy.IsMatchString('a12', '^a\\d+$'), tostring(LuaProxy.ToIntJson(-2.9)), LuaProxy.ToInt(7)");
-        Assert.Equal(new object[] { "0F00 FFFF33 F0FF33 00F0", 2.0, 8.0, 15.0, 5.0, -1.0, 0.0, "aa!#B", 6.0, "ab中", "bcd", "32", "x中", true, "-2", 7.0 }, r);
+        Assert.Equal(new object[] { "0F00 FFFF33 F0FF33 00F0", 2.0, 8.0, 15.0, 5.0, -1.0, 0.0, "aa!#B", 6.0, "ab中", "b中", "bcd", "32", "x中", true, "-2", 7.0 }, r);
     }
 
     [Fact]
@@ -438,5 +441,9 @@ public class UtilityTests
         Assert.Equal(Environment.CurrentManagedThreadId, callback);
         Assert.NotEqual(worker, callback);
         Assert.Equal(0, failed);
+        HandlerQueue.main.Add(() => throw new InvalidOperationException("handler"));
+        HandlerQueue.main.Add(() => failed = 2);
+        Host.Step();
+        Assert.Equal(2, failed);
     }
 }

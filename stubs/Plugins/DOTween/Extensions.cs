@@ -61,8 +61,8 @@ namespace DG.Tweening
         public static Tweener DOFade(this Graphic target, float endValue, float duration)
             => new ValueTweener<float>(() => target.color.a, a => { var c = target.color; c.a = a; target.color = c; }, endValue, duration) { target = target };
 
-        /// <summary>Rotates localRotation: Fast takes the shortest way per axis, LocalAxisAdd rotates by
-        /// endValue around the local axes.</summary>
+        /// <summary>Rotates localRotation: Fast takes the shortest way per axis, FastBeyond360 goes the
+        /// whole way to endValue (a full turn included), LocalAxisAdd rotates by endValue around the local axes.</summary>
         public static Tweener DOLocalRotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
         {
             Vector3 from = default(Vector3);
@@ -75,7 +75,7 @@ namespace DG.Tweening
                     return;
                 }
                 Vector3 to = endValue;
-                for (int i = 0; i < 3; i++)
+                for (int i = 0; i < 3 && mode == RotateMode.Fast; i++)
                 {
                     float d = (to[i] - from[i]) % 360f;
                     if (d > 180f) d -= 360f; else if (d < -180f) d += 360f;

@@ -23,7 +23,7 @@ namespace DG.Tweening
         InBounce, OutBounce, InOutBounce
     }
     public enum LoopType { Restart, Yoyo, Incremental }
-    public enum RotateMode { Fast, LocalAxisAdd }
+    public enum RotateMode { Fast, FastBeyond360, LocalAxisAdd }
     public enum PathType { Linear, CatmullRom }
     public enum PathMode { Ignore, Full3D, TopDown2D, Sidescroller2D }
 
