@@ -69,6 +69,9 @@ public class ABInfo
             return path;
         if (pathAtABnoSuffix.ContainsKey(path))
             return pathAtABnoSuffix[path];
+        path = ToNoSuffix(path);
+        if (pathAtABnoSuffix.ContainsKey(path))
+            return pathAtABnoSuffix[path];
         return "";
     }
 

@@ -41,9 +41,10 @@ public class AssetsBundleHelper
     {
         if (GameFile.ExistsFile(AssetsBundleMgr.ASSETS_BOUND_PATH + name))
         {
+            AssetBundle ab = null;
             try
             {
-                AssetBundle ab = AssetBundle.LoadFromFile(AssetsBundleMgr.ASSETS_BOUND_PATH + name);
+                ab = AssetBundle.LoadFromFile(AssetsBundleMgr.ASSETS_BOUND_PATH + name);
 
                 if (ab != null)
                 {
@@ -57,7 +58,7 @@ public class AssetsBundleHelper
             }
             catch (System.Exception e)
             {
-                if (onFail != null)
+                if (onFail != null && ab == null)
                     onFail.Invoke();
                 GameDebug.LogError("e:" + e);
             }

@@ -87,6 +87,7 @@ public class AssetsBundleMgr
                              {
                                  ba?.Invoke(true);
                              }
+                             info.loadAction.Clear();
                              Cheack(true);
                          }
                          else
@@ -97,6 +98,7 @@ public class AssetsBundleMgr
                              {
                                  ba?.Invoke(false);
                              }
+                             info.loadAction.Clear();
                              Cheack(false);
                          }
                      }, () =>
@@ -107,6 +109,7 @@ public class AssetsBundleMgr
                          {
                              ba?.Invoke(false);
                          }
+                         info.loadAction.Clear();
 
                          Cheack(false);
                      });

@@ -57,8 +57,9 @@ public struct AssetsInBundle
             string[] strs2 = GameUtils.Split(a, "\t");
             if (strs2.Length == 4)
             {
-                string b = strs2[2].Substring(0, strs2[2].LastIndexOf("."));
-                dic.Add(b,new AssetsInBundle(strs2[0], strs2[1], strs2[2], strs2[3]));
+                int idx = strs2[2].LastIndexOf(".");
+                string b = idx > 0 ? strs2[2].Substring(0, idx) : strs2[2];
+                dic[dic.ContainsKey(b) ? strs2[2] : b] = new AssetsInBundle(strs2[0], strs2[1], strs2[2], strs2[3]);
             }
         }
         return dic;

@@ -87,7 +87,7 @@ public class ResourcesMgr
                 string spriteName = System.IO.Path.GetFileName(path);
                 ResourcesMgr.Load(dir, (UnityEngine.Object obj) =>
                  {
-                     if (obj == null)
+                     if (obj == null || !(obj is SpriteAtlas))
                      {
                          if (onFail != null)
                              onFail();

@@ -82,8 +82,18 @@ public class AssetTests
             Assert.Equal("{\"a\":1}", first);
             Assert.Equal(first, second);
             Assert.Equal(File.ReadAllBytes(bundle), File.ReadAllBytes(ab + "dl.ab"));
+            Assert.Empty(AssetsBundleMgr.assetsBundleInfoPools["dl.ab"].loadAction);
         }
         finally { GamePath.DownLoadPath = ""; }
+    }
+
+    [Fact]
+    public void AssetsInBundleLookupKeepsEveryAssetFindable()
+    {
+        var dic = AssetsInBundle.GetAssetsInBundle("ui\tui.ab\tUI/panel.txt\t1\nui\tui.ab\tUI/panel.png\t2\ncfg\tcfg.ab\tCfg/LICENSE\t3\n");
+        Assert.Equal("UI/panel.txt", dic["UI/panel"].path);
+        Assert.Equal("2", dic["UI/panel.png"].md5);
+        Assert.Equal("cfg.ab", dic["Cfg/LICENSE"].abName);
     }
 
     [Fact]
