@@ -35,18 +35,13 @@ public class InputLimit : MonoBehaviour
     {
         mInput = GetComponent<InputField>();
         // Captured once, so later changes to characterLimit are not seen. A limit below 1 turns
-        // off every filter, not only the length check.
+        // off the length check only.
         maxChars = mInput.characterLimit;
         mInput.onValueChanged.AddListener(delegate (string str) { OnValueChanged(); });
     }
 
     private void OnValueChanged()
     {
-        if (maxChars < 1)
-        {
-            return;
-        }
-
         string result = mInput.text;
         // Letters-only and CJK-only are exclusive modes. The three remove flags apply only when
         // neither is set, and each pass feeds its result to the next.
@@ -91,16 +86,19 @@ public class InputLimit : MonoBehaviour
             }
         }
 
-        if (!m_customLimit)
+        if (!m_customLimit || maxChars < 1)
         {
             return;
         }
 
-        // With limit 6 this allows three ideographs or six Latin letters.
+        // With limit 6 this allows three ideographs or six Latin letters. The char just typed sits
+        // before the caret; with the caret at 0 (text set by code) the last char goes.
         if (GetStrLength(result) > maxChars)
         {
-            result = result.Substring(0, result.Length - 1);
+            int caretPosition6 = mInput.caretPosition > 0 ? mInput.caretPosition : result.Length;
+            result = result.Remove(caretPosition6 - 1, 1);
             mInput.text = result;
+            mInput.caretPosition = caretPosition6 - 1;
         }
     }
 

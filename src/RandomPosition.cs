@@ -30,8 +30,8 @@ public class RandomPosition : MonoBehaviour
         Renderer[] renders = GetComponentsInChildren<Renderer>(true);
         for (int i = 0; i < renders.Length; i++)
         {
-            // .material gives each renderer its own instance. OnApplicationQuit still writes the
-            // original colors back.
+            // .material gives each renderer its own instance, destroyed in OnDestroy.
+            // OnApplicationQuit still writes the original colors back.
             m_listMaterials.Add(renders[i].material);
             Color color = renders[i].material.GetColor("_TintColor");
             m_listOldColor.Add(color);
@@ -123,6 +123,14 @@ public class RandomPosition : MonoBehaviour
         for (int i = 0; i < m_listOldColor.Count; i++)
         {
             m_listMaterials[i].SetColor("_TintColor", m_listOldColor[i]);
+        }
+    }
+
+    private void OnDestroy()
+    {
+        for (int i = 0; i < m_listMaterials.Count; i++)
+        {
+            Destroy(m_listMaterials[i]);
         }
     }
 }

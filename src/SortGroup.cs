@@ -29,10 +29,9 @@ public class SortGroup : MonoBehaviour {
 
 	private int Compare(Transform a, Transform b){
 		if (a.localPosition.y != b.localPosition.y) {
-			// The difference is cast to int, so positions closer than one unit compare as equal.
-			return (int)(b.localPosition.y - a.localPosition.y);
+			return b.localPosition.y.CompareTo (a.localPosition.y);
 		} else {
-			return (int)(a.localPosition.x - b.localPosition.x);
+			return a.localPosition.x.CompareTo (b.localPosition.x);
 		}
 	}
 }

@@ -76,11 +76,11 @@ public class SwitchButton : Button,IDragHandler
     /// <returns></returns>
     private float GetAnimationTime()
         {
-        // Maps the handle offset to 0.5–1 of the clip length; with max 40, x = 20 gives 0.75 and x
-        // = -20 gives -0.75.
+        // Maps the handle position to the clip, off (0) to on (1); with max 40, x = 20 gives 0.75 and
+        // x = -20 gives 0.25.
         var time = (Mathf.Abs(m_rectTarget.anchoredPosition.x) + m_uMaxX)/(m_uMaxX*2);
-        // A negative time is used together with the reverse playback speed.
-        time = m_rectTarget.anchoredPosition.x >= 0 ? time : -time;
+        // Left of centre the mirrored value is turned back, so the reverse playback starts at the handle.
+        time = m_rectTarget.anchoredPosition.x >= 0 ? time : 1 - time;
         return time;
         }
 

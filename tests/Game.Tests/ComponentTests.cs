@@ -46,6 +46,12 @@ public class ComponentTests
         Assert.Equal("badce", Order(grid.transform));
         grid.forceXuanran2 = false; grid.forceXuanran = true; grid.Sort();
         Assert.Equal("ecdab", Order(grid.transform));
+        // Right mirrors Left: the next line moves by the height plus forceDis1 in y and by forceDis2 in x.
+        var right = Add<GridLayoutGroup3D>(RT("Grid2", RT("Mid2", RT("Root2"))).gameObject,
+            "m_eDirection", GridLayoutGroup3D.Direction.Right, "isForce", true, "forceDis1", 5f, "forceDis2", 20f);
+        var r = "xyz".Select(n => RT(n + "", null, 100, 50)).ToArray();
+        right.AddMore(r);
+        At(r[1], -100, 50); At(r[2], 20, 105);
     }
 
     [Fact]
@@ -57,8 +63,13 @@ public class ComponentTests
         Assert.Equal("中文中", Typed<InputLimit>(6, "中文中国").text);
         Assert.Equal("ab", Typed<InputLimit>(10, "a1中!b", "m_blRemoveNumber", true, "m_blRemoveChinese", true, "m_blRemoveSign", true).text);
         Assert.Equal("中a_", Typed<InputLimit>(10, "中a_!", "m_blOnlyCN", true).text);
-        // No character limit: InputLimit leaves the text as typed.
-        Assert.Equal("a1", Typed<InputLimit>(0, "a1", "m_blRemoveNumber", true).text);
+        // No character limit: the filters still apply, only the length is not checked.
+        Assert.Equal("a", Typed<InputLimit>(0, "a1", "m_blRemoveNumber", true).text);
+        Assert.Equal("abc", Typed<InputLimit>(0, "ab3c", "m_blLettersOnly", true).text);
+        // A char typed in the middle of a full text is the one taken out again.
+        var full = Typed<InputLimit>(6, "中文国");
+        full.SetTextWithoutNotify("中a文国"); full.caretPosition = 2; full.onValueChanged.Invoke(full.text);
+        Assert.Equal(("中文国", 1), (full.text, full.caretPosition));
         var number = Typed<InputNumberLimit>(0, "007a5");
         Assert.Equal(("75", 2), (number.text, number.caretPosition));
     }
@@ -109,6 +120,10 @@ public class ComponentTests
         Assert.Equal(-40f, handle.anchoredPosition.x);
         Release();
         Assert.Equal((false, -1f), (openOnClick, st.speed));
+        // Released left of centre, the reverse play starts at the handle's place on the clip.
+        Send(go, ExecuteEvents.dragHandler, 20);
+        Release();
+        Assert.Equal((false, true, -1f, 0.25f), (openOnClick, st.enabled, st.speed, st.time));
     }
 
     [Fact]
@@ -338,6 +353,14 @@ public class ComponentTests
             if (n != "E") group.AddChild(t);
         }
         group.Sort(); Assert.Equal("EBCAD", Order(group.transform));
+        var near = Go("Near").AddComponent<SortGroup>();
+        foreach (var (n, x, y) in new[] { ("R", 0.6f, 0.2f), ("Q", 0f, 0.2f), ("P", 5f, 0.5f) })
+        {
+            var t = Go(n, near.gameObject).transform;
+            t.localPosition = new Vector3(x, y, 0);
+            near.AddChild(t);
+        }
+        near.Sort(); Assert.Equal("PQR", Order(near.transform));
 
         var stack = Go("Stack").AddComponent<SortingOrderGroup>();
         var cs = Enumerable.Range(0, 3).Select(i => Go("C" + i).AddComponent<Canvas>()).ToArray();
