@@ -57,6 +57,8 @@ public class AdaptiveTextScale : MonoBehaviour
     /// <summary>
     /// 调整Text节点的缩放
     /// 如果文本的宽度超过最大宽度，缩小节点
+    /// The scale is taken from the original scale each time, so the text just fits maxWidth and
+    /// shorter text gets the original scale back.
     /// </summary>
     void SetScale(float width, float height)
     {
@@ -65,7 +67,10 @@ public class AdaptiveTextScale : MonoBehaviour
         //当文本宽度大于最大宽度时，缩小节点比例
         if (width * oldScale.x > maxWidth)
         {
-            oldScale = oldScale * 0.9f;
+            tran.localScale = oldScale * (maxWidth / (width * oldScale.x));
+        }
+        else
+        {
             tran.localScale = oldScale;
         }
     }

@@ -58,8 +58,9 @@ public class Gradient : BaseMeshEffect
                     }
 
                     // Stores the reciprocal of the height, so each vertex needs only one multiply
-                    // to get its position from 0 to 1.
-                    float uiElementHeight = 1 / (topY - bottomY);
+                    // to get its position from 0 to 1; a flat element takes 0 so all its vertices
+                    // get the bottom colour.
+                    float uiElementHeight = topY > bottomY ? 1 / (topY - bottomY) : 0;
                     UIVertex vertex = new UIVertex();
                     for (int i = 0; i < helper.currentVertCount; ++i)
                     {
@@ -89,7 +90,7 @@ public class Gradient : BaseMeshEffect
                         }
                     }
 
-                    float uiElementWidth = 1 / (rightX - leftX);
+                    float uiElementWidth = rightX > leftX ? 1 / (rightX - leftX) : 0;
                     UIVertex vertex = new UIVertex();
                     for (int i = 0; i < helper.currentVertCount; ++i)
                     {

@@ -41,6 +41,7 @@ public class ScreenShareWXBtn : MonoBehaviour
         mTexture.Apply();
         yield return 0;
         byte[] bytes = mTexture.EncodeToJPG(100);
+        Destroy(mTexture);
         System.IO.File.WriteAllBytes(sspath, bytes);
         Debug.Log(sspath);
         action(sspath);

@@ -13,8 +13,8 @@ public class TextPic : Text, IPointerClickHandler
     {
 
     /// <summary>
-    /// Width and height accept decimals and a trailing percent sign, yet are later read with
-    /// float.Parse.
+    /// Width and height accept decimals and a trailing percent sign, which makes them a share of
+    /// the font size (see ParseSize).
     /// </summary>
     public static readonly Regex s_Regex_Image = new Regex(@"<image source=(.+?) width=(\d*\.?\d+%?) height=(\d*\.?\d+%?)/>", RegexOptions.IgnoreCase);
     public static readonly Regex s_Regex_Btn = new Regex(@"<button name=(.+?)>(.+?)</button>", RegexOptions.IgnoreCase);
@@ -29,10 +29,10 @@ public class TextPic : Text, IPointerClickHandler
     private readonly List<TxtRenge> m_LineRange = new List<TxtRenge>();
     private readonly List<TxtRenge> m_BtnRange = new List<TxtRenge>();
     /// <summary>
-    /// Shared across all instances and refreshed on every dirty mark.
+    /// Kept per label and refreshed on every dirty mark.
     /// </summary>
-    private static Vector3 _Size = new Vector3();
-    private static CharacterInfo _Uv = new CharacterInfo();
+    private Vector3 _Size = new Vector3();
+    private CharacterInfo _Uv = new CharacterInfo();
     private MatchCollection m_collectionMatch_Image;
     private MatchCollection m_collectionMatch_Button;
     private MatchCollection m_collectionMatch_Line;
@@ -104,8 +104,8 @@ public class TextPic : Text, IPointerClickHandler
             }
             Match match = m_collectionMatch_Image[i];
             var spriteName = match.Groups[1].Value;
-            float width = float.Parse(match.Groups[2].Value);
-            float height = float.Parse(match.Groups[3].Value);
+            float width = ParseSize(match.Groups[2].Value);
+            float height = ParseSize(match.Groups[3].Value);
             var img = m_ImagesPool[i];
             // A sprite is loaded only when the slot shows a different name, so repeated text does
             // not reload.
@@ -115,9 +115,11 @@ public class TextPic : Text, IPointerClickHandler
                 // sprite.
                 if ( spriteName.Contains("http://") || spriteName.Contains("https://") )
                     {
-                // The callback captures this slot, so a late download fills whatever tag now uses
-                // it.
+                // The callback captures this slot and the tags it was started for; a download that
+                // finishes after the text changed is dropped.
+                var matches = m_collectionMatch_Image;
                 GameDownLoad.Instance.DownloadTexture(spriteName, (texture) => {
+                        if (matches != m_collectionMatch_Image) return;
                         var sprite = GameUtils.ToSprite(texture);
                         if (sprite != null)
                             {
@@ -154,6 +156,15 @@ public class TextPic : Text, IPointerClickHandler
             img.rectTransform.sizeDelta = new Vector2(width, height);
             img.rectTransform.localScale = Vector3.one;
         }
+    }
+
+    /// <summary>
+    /// Reads an image tag's width or height; with a trailing percent sign it is that share of the
+    /// font size, e.g. 50% of size 30 gives 15.
+    /// </summary>
+    private float ParseSize(string value)
+    {
+        return value.EndsWith("%") ? float.Parse(value.TrimEnd('%')) * fontSize / 100 : float.Parse(value);
     }
 
     /// <summary>
@@ -208,7 +219,7 @@ public class TextPic : Text, IPointerClickHandler
             {
                 // Filler count is the width over the width of one S rounded up, e.g. width 50 and
                 // S width 12 gives 5.
-                float space = Mathf.Ceil(float.Parse(m_collectionMatch_Image[i].Groups[2].Value) / spaceWidth);
+                float space = Mathf.Ceil(ParseSize(m_collectionMatch_Image[i].Groups[2].Value) / spaceWidth);
 
                 string imgStr = "";
                 // Every character owns four vertices, so character n starts at vertex n*4 and ends

@@ -153,18 +153,23 @@ public class UniGifImage : MonoBehaviour
 
 
     /// <summary>
-    /// Only stores the image. Play starts it using the loop flag from the last PlayGIF call.
+    /// Only stores the image. Play starts it using the loop flag from the last PlayGIF call. A
+    /// different image held before is cleared, as the component owns the image it holds.
     /// </summary>
     public void SetGIFImage(GifImage _gifImage)
     {
+        if (gifImage != null && gifImage != _gifImage) Clear();
         gifImage = _gifImage;
     }
 
     public void PlayGIF(GifImage _gifImage, bool loop = true)
     {
+        // The frames of a different image played before are destroyed, not left until OnDestroy.
+        if (gifImage != null && gifImage != _gifImage) Clear();
         gifImage = _gifImage;
         m_loop = loop;
         m_gifTextureIndex = -1;
+        m_delayTime = 0;
         IsPlaying = true;
     }
 

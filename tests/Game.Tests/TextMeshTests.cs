@@ -47,6 +47,12 @@ public class TextMeshTests
         imgs = pic.GetComponentsInChildren<Image>();
         Assert.True(imgs[0].enabled && imgs[0].sprite.name == "smile");
         Assert.False(imgs[2].enabled);
+
+        // A percent size is that share of the font size: 100% of 20 wide gives two fillers.
+        pic.text = "<image source=smile width=100% height=50%/>x";
+        Host.Step();
+        Assert.Equal(new Vector2(20, 10), pic.GetComponentsInChildren<Image>()[0].rectTransform.sizeDelta);
+        Assert.Equal(12, pic.vertices.Count);
     }
 
     [Fact]
@@ -292,13 +298,17 @@ public class TextMeshTests
         var f = (SLua.LuaFunction)SLua.LuaSvr.mainState.doString(
             "return function(s, t) s.maxWidth = 100; s:SetTextScale(); local v = AdaptiveTextSize.GetTextSize(t, 'abcd'); return v.x, v.y end");
         Assert.Equal(new object[] { 40.0, 20.0 }, (object[])f.call(fit, label));
-        Assert.Equal(0.9f, label.transform.localScale.x, 0.001f);
-        label.text = "thirteen char"; // 130 x 0.9 is still over 100
-        Assert.Equal(0.81f, label.transform.localScale.x, 0.001f);
+        Assert.Equal(100f / 120, label.transform.localScale.x, 0.001f); // 120 wide, scaled to just fit 100
+        label.text = "thirteen char";
+        Assert.Equal(100f / 130, label.transform.localScale.x, 0.001f);
         label.gameObject.SetActive(false);
         label.gameObject.SetActive(true);
         label.text = "fourteen chars";
-        Assert.Equal(0.6561f, label.transform.localScale.x, 0.001f);
+        Assert.Equal(100f / 140, label.transform.localScale.x, 0.001f);
+        label.text = "a text far wider than the maximum"; // 330 wide
+        Assert.Equal(100f / 330, label.transform.localScale.x, 0.001f);
+        label.text = "short";
+        Assert.Equal(Vector3.one, label.transform.localScale);
     }
 
     [Fact]
@@ -322,6 +332,15 @@ public class TextMeshTests
         Assert.Equal(new[] { 0, 0, 1, 1, 1, 1, 0, 0 }, Shown(raw, frames, 8));
         gif.Stop();
         Assert.Equal(new[] { 0, 0, 0, 0, 0, 0 }, Shown(raw, frames, 6));
+
+        // Playing another GIF destroys the frames of the one before and starts at its first frame.
+        UniGifImage.GifImage next = null;
+        gif.SetTextBytes(Gif(2, 2, (1, 10), (0, 10)), g => next = g, null);
+        TestEnv.Run(() => next != null);
+        gif.PlayGIF(next);
+        Host.Step();
+        Assert.True(frames.All(t => t == null));
+        Assert.Same(next.gifTexList[0].m_texture2d, raw.texture);
         gif.Clear();
         Host.Step();
         Assert.Same(before, raw.texture);
