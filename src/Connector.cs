@@ -135,6 +135,11 @@ public class Connector
         {
             ConnectResult(ex.SocketErrorCode);
         }
+        catch (ObjectDisposedException)
+        {
+            // Close was called while the connect was pending.
+            ConnectResult(SocketError.OperationAborted);
+        }
     }
     #endregion
 
@@ -206,6 +211,12 @@ public class Connector
             SendResult(ex.SocketErrorCode);
             return;
         }
+        catch (ObjectDisposedException)
+        {
+            // Close was called while the send was pending.
+            SendResult(SocketError.OperationAborted);
+            return;
+        }
         SendResult();
     }
     #endregion
@@ -253,6 +264,12 @@ public class Connector
         catch (SocketException ex)
         {
             ReceiveResult(ex.SocketErrorCode);
+            return;
+        }
+        catch (ObjectDisposedException)
+        {
+            // Close was called while the read was pending.
+            ReceiveResult(SocketError.OperationAborted);
             return;
         }
         // A length of 0 means the peer closed: it is reported as a closed connection and no read follows.

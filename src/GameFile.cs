@@ -129,15 +129,26 @@ public class GameFile {
         try
         {
             // The stream is closed only in the callback; if BeginRead throws, it stays open.
-            // EndRead is never called, so read errors reach no one and the callback still gets the
-            // buffer.
-            FileStream fileStream = new FileStream(name, FileMode.Open);
+            // A read error is logged and, as when the open fails, the callback is not called.
+            FileStream fileStream = new FileStream(name, FileMode.Open, FileAccess.Read);
             byte[] bytes = new byte[fileStream.Length];
 
             // The callback runs on a thread-pool thread, not the Unity main thread, so it must not
             // touch Unity objects directly.
             fileStream.BeginRead(bytes, 0, bytes.Length, delegate (IAsyncResult ar) {
-                fileStream.Close();
+                try
+                {
+                    fileStream.EndRead(ar);
+                }
+                catch (Exception e)
+                {
+                    GameDebug.LogWarning("Read bytes async failed : " + name + "\n" + e);
+                    return;
+                }
+                finally
+                {
+                    fileStream.Close();
+                }
                 if (callback != null)
                 {
                     callback(bytes);
@@ -155,11 +166,21 @@ public class GameFile {
         try
         {
             GameFile.CreateDirectory(Path.GetDirectoryName(name));
-            // FileMode.Create truncates an existing file. As with reading, EndWrite is never
-            // called and the callback runs off the main thread.
+            // FileMode.Create truncates an existing file. As with reading, a write error is logged
+            // without calling the callback, and the callback runs off the main thread.
             FileStream stream = new FileStream(name, FileMode.Create);
             stream.BeginWrite(bytes, 0, bytes.Length, delegate (IAsyncResult ar) {
-                stream.Close();
+                try
+                {
+                    stream.EndWrite(ar);
+                    stream.Close();
+                }
+                catch (Exception e)
+                {
+                    stream.Close();
+                    GameDebug.LogWarning("Write bytes async failed : " + name + "\n" + e);
+                    return;
+                }
                 if (callback != null)
                 {
                     callback();
@@ -204,8 +225,9 @@ public class GameFile {
 
     public static bool MoveFile(string srcPath, string destPath)
     {
-        // Moving a file onto itself would otherwise delete it through DeleteFile below.
-        if (srcPath == destPath)
+        // Moving a file onto itself would otherwise delete it through DeleteFile below; "\\" and
+        // "/" count as the same separator.
+        if (GameFile.NormalizePath(srcPath ?? "") == GameFile.NormalizePath(destPath ?? ""))
         {
             return true;
         }
@@ -320,8 +342,7 @@ public class GameFile {
 
     public static bool MoveDirectory(string srcPath, string destPath)
     {
-        // Compared before normalising, so "a\\b" and "a/b" are not treated as equal here and go
-        // through the full move.
+        // Compared again after normalising, so "a\\b" and "a/b" are also treated as equal.
         if (srcPath == destPath)
         {
             return true;
@@ -331,6 +352,10 @@ public class GameFile {
         {
             srcPath = GameFile.NormalizeDirectory(srcPath);
             destPath = GameFile.NormalizeDirectory(destPath);
+            if (srcPath == destPath)
+            {
+                return true;
+            }
 
             Directory.CreateDirectory(destPath);
 
@@ -344,10 +369,12 @@ public class GameFile {
             for (int i = 0; i < files.Length; i++)
             {
                 string subPath = files[i].Substring(srcPath.Length);
-                // MoveFile logs and returns false instead of throwing, so a failed file move does
-                // not stop the loop, and the recursive delete below then removes whatever was left
-                // in the source.
-                GameFile.MoveFile(files[i], destPath + subPath);
+                // MoveFile logs and returns false instead of throwing; a failed file move stops
+                // here, so the recursive delete below never removes a file that was not moved.
+                if (!GameFile.MoveFile(files[i], destPath + subPath))
+                {
+                    return false;
+                }
             }
             Directory.Delete(srcPath, true);
             return true;

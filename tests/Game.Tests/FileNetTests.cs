@@ -35,6 +35,17 @@ public class FileNetTests
         GameFile.ReadBytesAsync(env.Root + "/async/d.bin", b => read = b);
         Assert.True(SpinWait.SpinUntil(() => read != null, 5000));
         Assert.Equal(big, read);
+
+        // A running program file cannot be opened for writing, even by root: it is read-only here.
+        byte[] program = null;
+        GameFile.ReadBytesAsync(Environment.ProcessPath, b => program = b);
+        Assert.True(SpinWait.SpinUntil(() => program != null, 5000));
+        Assert.Equal(File.ReadAllBytes(Environment.ProcessPath), program);
+        // /dev/full answers every write with "no space left on device".
+        bool full = false;
+        GameFile.WriteBytesAsync("/dev/full", big, () => full = true);
+        Assert.True(SpinWait.SpinUntil(() => env.Logged("Write bytes async failed : /dev/full"), 5000));
+        Assert.False(full);
     }
 
     [Fact]
@@ -61,6 +72,13 @@ public class FileNetTests
         Assert.True(GameFile.Move(r + "/copy", r + "/moved"));
         Assert.False(GameFile.ExistsDirectory(r + "/copy"));
         Assert.Equal("b", File.ReadAllText(r + "/moved/deep/er/b.txt"));
+        Assert.True(GameFile.Move(r + "/src", (r + "/src").Replace('/', '\\')));
+        Assert.Equal("abc", File.ReadAllText(r + "/src/a.txt"));
+        // A folder already standing where a.txt should go makes that file move fail.
+        GameFile.WriteText(r + "/m/a.txt", "keep");
+        Directory.CreateDirectory(r + "/n/a.txt");
+        Assert.False(GameFile.Move(r + "/m", r + "/n"));
+        Assert.Equal("keep", File.ReadAllText(r + "/m/a.txt"));
 
         Assert.Equal(3, GameFile.GetFileSize(r + "/c/old.txt"));
         Assert.Equal(0, GameFile.GetFileSize(r + "/c/nope"));
@@ -261,6 +279,36 @@ public class FileNetTests
     }
 
     [Fact]
+    public void WebRequestFailuresReleaseTheSlotAndWriteNoErrorBody()
+    {
+        using var env = new TestEnv();
+        new GameObject("GameInit").AddComponent<GameInit>();
+        var body = new byte[16 * 1024 * 1024];
+        using var http = Serve(new Dictionary<string, byte[]> { ["/f"] = new byte[] { 1, 2, 3 } }, out var url);
+        using var failing = Serve(new Dictionary<string, byte[]> { ["/big"] = body }, out var failUrl, getStatus: 500);
+        int done = 0;
+        // A file stands where the folder should be created, so each of these five fails.
+        GameFile.WriteText(env.Persistent + "/file", "x");
+        for (int i = 0; i < 5; i++) GameWebRequest.Instance.Download(url + "f", env.Persistent + "/file/" + i + ".bin", null, () => done++);
+        GameWebRequest.Instance.Download(url + "f", env.Persistent + "/ok.bin", null, () => done++);
+        TestEnv.Run(() => done == 1);
+        Assert.Equal(new byte[] { 1, 2, 3 }, File.ReadAllBytes(env.Persistent + "/ok.bin"));
+
+        // Long frames: a chunk's error response arrives and completes within one frame.
+        new GameObject("slow").AddComponent<SlowFrame>();
+        var file = env.Persistent + "/big.bin";
+        GameWebRequest.Instance.Download(failUrl + "big", file, null, () => done++);
+        TestEnv.Run(() => env.Logged("DownLoad Error!!!  :" + failUrl + "big"), 30);
+        Assert.Equal(0, new FileInfo(file).Length);
+        Assert.Equal(1, done);
+    }
+
+    public class SlowFrame : MonoBehaviour
+    {
+        void LateUpdate() => Thread.Sleep(100);
+    }
+
+    [Fact]
     public void ConnectorSendsFramesAndReceivesEchoedFrames()
     {
         using var env = new TestEnv();
@@ -376,8 +424,8 @@ public class FileNetTests
         return port;
     }
 
-    /// <summary>HTTP on 127.0.0.1: HEAD gives Content-Length, GET honours "Range: bytes=from-[to]" with 206; logs "METHOD path range".</summary>
-    static HttpListener Serve(Dictionary<string, byte[]> files, out string url, ConcurrentQueue<string> log = null, Task gate = null)
+    /// <summary>HTTP on 127.0.0.1: HEAD gives Content-Length, GET honours "Range: bytes=from-[to]" with 206 (or answers getStatus with the body "error"); logs "METHOD path range".</summary>
+    static HttpListener Serve(Dictionary<string, byte[]> files, out string url, ConcurrentQueue<string> log = null, Task gate = null, int getStatus = 0)
     {
         var l = new HttpListener();
         url = "http://127.0.0.1:" + FreePort() + "/";
@@ -396,6 +444,7 @@ public class FileNetTests
                     log?.Enqueue(q.HttpMethod + " " + q.Url.AbsolutePath + " " + q.Headers["Range"]);
                     if (gate != null) await gate;
                     if (!files.TryGetValue(q.Url.AbsolutePath, out var body)) { r.StatusCode = 404; r.Close(); return; }
+                    if (getStatus != 0 && q.HttpMethod == "GET") { r.StatusCode = getStatus; r.Close(Encoding.ASCII.GetBytes("error"), false); return; }
                     long from = 0, to = body.Length - 1;
                     var range = q.Headers["Range"]?.Substring(6).Split('-');
                     if (range != null)
