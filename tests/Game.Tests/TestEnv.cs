@@ -9,7 +9,7 @@ using Xunit;
 
 /// <summary>
 /// A fresh temp folder with Assets/, persistent/ and cache/ per test; the engine stand-in is reset
-/// and pointed at it, and the log is captured.
+/// and pointed at it, GameDebug logs as at a fresh start, and the log is captured.
 /// </summary>
 public class TestEnv : IDisposable
 {
@@ -22,6 +22,7 @@ public class TestEnv : IDisposable
     public TestEnv()
     {
         Host.Reset();
+        GameDebug.isEditor = true;
         Directory.CreateDirectory(Assets + "/StreamingAssets");
         Directory.CreateDirectory(Persistent);
         Directory.CreateDirectory(Root + "/cache");
