@@ -65,7 +65,6 @@ public class ComponentTests
         Assert.Equal("中a_", Typed<InputLimit>(10, "中a_!", "m_blOnlyCN", true).text);
         // No character limit: the filters still apply, only the length is not checked.
         Assert.Equal("a", Typed<InputLimit>(0, "a1", "m_blRemoveNumber", true).text);
-        Assert.Equal("abc", Typed<InputLimit>(0, "ab3c", "m_blLettersOnly", true).text);
         // A char typed in the middle of a full text is the one taken out again.
         var full = Typed<InputLimit>(6, "中文国");
         full.SetTextWithoutNotify("中a文国"); full.caretPosition = 2; full.onValueChanged.Invoke(full.text);

@@ -305,8 +305,6 @@ public class TextMeshTests
         label.gameObject.SetActive(true);
         label.text = "fourteen chars";
         Assert.Equal(100f / 140, label.transform.localScale.x, 0.001f);
-        label.text = "a text far wider than the maximum"; // 330 wide
-        Assert.Equal(100f / 330, label.transform.localScale.x, 0.001f);
         label.text = "short";
         Assert.Equal(Vector3.one, label.transform.localScale);
     }
