@@ -54,8 +54,8 @@ public class LuaBit
     {
         // OR keeps the longer input's tail unchanged, so the result is as long as the longer
         // input. On equal lengths b is picked, but then there is no tail.
-        byte[] ml = (a.Length > b.Length) ? a : b;
-        byte[] result = new byte[ml.Length];
+        byte[] longer = (a.Length > b.Length) ? a : b;
+        byte[] result = new byte[longer.Length];
         int len = Mathf.Min(a.Length, b.Length);
         for (int i = 0; i < len; i++)
         {
@@ -63,25 +63,25 @@ public class LuaBit
         }
         // Past the shorter input, OR with an implied zero leaves the longer input's value as it
         // is.
-        for (int i = len; i < ml.Length; i++)
+        for (int i = len; i < longer.Length; i++)
         {
-            result[i] = ml[i];
+            result[i] = longer[i];
         }
         return result;
     }
     [LuaOverride("bOrString")]
     public static string bOr(string a, string b)
     {
-        string ml = (a.Length > b.Length) ? a : b;
-        char[] result = new char[ml.Length];
+        string longer = (a.Length > b.Length) ? a : b;
+        char[] result = new char[longer.Length];
         int len = Mathf.Min(a.Length, b.Length);
         for (int i = 0; i < len; i++)
         {
             result[i] = (char)(a[i] | b[i]);
         }
-        for (int i = len; i < ml.Length; i++)
+        for (int i = len; i < longer.Length; i++)
         {
-            result[i] = ml[i];
+            result[i] = longer[i];
         }
         return new string(result);
     }
@@ -109,32 +109,32 @@ public class LuaBit
     {
         // XOR also keeps the longer tail, as if the shorter input were padded with zeros: {1,2,3}
         // ^ {1} gives {0,2,3}.
-        byte[] ml = (a.Length > b.Length) ? a : b;
-        byte[] result = new byte[ml.Length];
+        byte[] longer = (a.Length > b.Length) ? a : b;
+        byte[] result = new byte[longer.Length];
         int len = Mathf.Min(a.Length, b.Length);
         for (int i = 0; i < len; i++)
         {
             result[i] = (byte)(a[i] ^ b[i]);
         }
-        for (int i = len; i < ml.Length; i++)
+        for (int i = len; i < longer.Length; i++)
         {
-            result[i] = (byte)(ml[i] | 0);
+            result[i] = longer[i];
         }
         return result;
     }
     [LuaOverride("bXorString")]
     public static string bXor(string a, string b)
     {
-        string ml = (a.Length > b.Length) ? a : b;
-        char[] result = new char[ml.Length];
+        string longer = (a.Length > b.Length) ? a : b;
+        char[] result = new char[longer.Length];
         int len = Mathf.Min(a.Length, b.Length);
         for (int i = 0; i < len; i++)
         {
             result[i] = (char)(a[i] ^ b[i]);
         }
-        for (int i = len; i < ml.Length; i++)
+        for (int i = len; i < longer.Length; i++)
         {
-            result[i] = (char)(ml[i] | 0);
+            result[i] = longer[i];
         }
         return new string(result);
     }
