@@ -132,7 +132,7 @@ public class LuaManager : MonoBehaviour
     /// </summary>
     public static void LoadLuaScript(string tag)
     {
-        string name = "";
+        string chunk = "";
         Dictionary<string, Dictionary<string, string>> luaPaths = Instant.LuaScriptPaths;
 
         if (!luaPaths.ContainsKey(tag))
@@ -144,11 +144,11 @@ public class LuaManager : MonoBehaviour
         {
             // Module names are put inside single quotes as they stand, so a name that holds a
             // quote breaks the chunk.
-            name += "print('" + item.Key + "')\n";
-            name += "require('" + item.Key + "')\n";
+            chunk += "print('" + item.Key + "')\n";
+            chunk += "require('" + item.Key + "')\n";
         }
-        Debug.Log("Load FileList:" + name);
-        LuaSvr.mainState.doString(name);
+        Debug.Log("Load FileList:" + chunk);
+        LuaSvr.mainState.doString(chunk);
         if (bModelInit==null)
         {
             bModelInit = new Dictionary<string, bool>();
