@@ -43,7 +43,6 @@ public static class EventManager {
     }
 
     static bool OnListenerAdding(string evtType, Delegate handler) {
-        bool result = true;
         if (!eventTable.ContainsKey(evtType)) {
             // A null placeholder lets the cast-and-combine below work, since null + handler yields
             // just the handler.
@@ -53,10 +52,9 @@ public static class EventManager {
         // Each event name is bound to one delegate type; adding a listener with different
         // parameters throws.
         if (d != null && d.GetType() != handler.GetType()) {
-            result = false;
             throw new Exception("this event has been registed :" + evtType);
         }
-        return result;
+        return true;
     }
 
     // 移除监听
