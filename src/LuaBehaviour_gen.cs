@@ -45,7 +45,7 @@ public class MonoBehaviourMessages : MonoBehaviour
 
     List<int> destroyed = new List<int>();
 
-    bool b;
+    bool runnable;
 
     /// <summary>
     /// Calls each callback whose behaviour is alive, enabled and on an active object, then drops
@@ -62,9 +62,9 @@ public class MonoBehaviourMessages : MonoBehaviour
         {
             tempMB = Actions.GetBehaviour(i);
 
-            b = tempMB != null && tempMB.enabled && tempMB.gameObject!=null && tempMB.gameObject.activeInHierarchy;
+            runnable = tempMB != null && tempMB.enabled && tempMB.gameObject!=null && tempMB.gameObject.activeInHierarchy;
 
-            if (b)
+            if (runnable)
             {
                 act = Actions.GetAction(i);
                 act?.Invoke();
