@@ -101,7 +101,6 @@ public class LuaProxy
         StringBuilder sbStr = new StringBuilder();
         // Copying begins at startIndex and keeps at most length in width. With (s, 0, 5),
         // "ab中文" keeps "ab中", whose width is 4.
-        int myLength = length;
         int ilen = 0;
         Regex reg = new Regex(@"^[\u4E00-\u9FA5]{0,}$");
         for (int i = startIndex; i < str.Length; i++)
@@ -111,7 +110,7 @@ public class LuaProxy
             else
                 ilen += 1;
             // A two-wide char that would go past the budget is dropped, not cut in half.
-            if (ilen > myLength)
+            if (ilen > length)
                 break;
             sbStr.Append(str[i]);
         }
