@@ -69,7 +69,7 @@ public class GameTime {
     public static DateTime ToDateTime(long seconds) {
         // One second is 10,000,000 ticks; adding 1970's file-time ticks counts from year 1, and
         // AddYears(1600) shifts to the 1601 base, so 0 gives 1970-01-01.
-        return new DateTime((seconds * 10000000) + startTime.ToFileTimeUtc()).AddYears(1600);
+        return new DateTime((seconds * TimeSpan.TicksPerSecond) + startTime.ToFileTimeUtc()).AddYears(1600);
     }
 
     //格式化时间
