@@ -215,11 +215,9 @@ public static class GameUtils {
     }
 
     public static string ColorToHex(Color color) {
-        string hex = string.Format("{0:X000}", ((int)(color.r * 255))).PadLeft(2, '0')
+        return string.Format("{0:X000}", ((int)(color.r * 255))).PadLeft(2, '0')
             + string.Format("{0:X000}", ((int)(color.g * 255))).PadLeft(2, '0')
             + string.Format("{0:X000}", ((int)(color.b * 255))).PadLeft(2, '0');
-
-        return hex;
     }
 
     public static Color HexToColor(string hex) {
@@ -230,9 +228,7 @@ public static class GameUtils {
             arr[i] = Convert.ToInt32(hex.Substring(i * 2, 2), 16) / 255f;
         }
 
-        var color = new Color(arr[0], arr[1], arr[2], arr[3]);
-
-        return color;
+        return new Color(arr[0], arr[1], arr[2], arr[3]);
     }
 
     public static string ToColorText(string text, Color color) {
@@ -263,7 +259,7 @@ public static class GameUtils {
 
     public static string FormatDate(long second, string format) {
         DateTime dateStart = new DateTime(1970, 1, 1);
-        DateTime dateTime = new DateTime((long)(second * TimeSpan.TicksPerSecond + dateStart.ToFileTimeUtc())).AddYears(1600);
+        DateTime dateTime = new DateTime(second * TimeSpan.TicksPerSecond + dateStart.ToFileTimeUtc()).AddYears(1600);
         return dateTime.ToString(format);
     }
 
@@ -277,7 +273,7 @@ public static class GameUtils {
         for (; fsize >= maxVal && i < measures.Length - 1; fsize /= range, i++);
         //Math.Round设置返回值的精确度
         double e = 0.4999999 * Math.Pow(10, -digits);
-        return (Math.Round((double)fsize - e, digits) * z) + measures[i];
+        return (Math.Round(fsize - e, digits) * z) + measures[i];
     }
 
     public static string FormatNumberForExp(long size, int exp, int digits = 0)
@@ -319,8 +315,7 @@ public static class GameUtils {
     }
 
     public static string[] Split(string param, string separator) {
-        string[] _split = param.Split(new string[] { separator }, StringSplitOptions.None);
-        return _split;
+        return param.Split(new string[] { separator }, StringSplitOptions.None);
     }
 
     public static Dictionary<string, string> ParseKeyAndValue(string content, string joint, string separator = "\n") {
@@ -419,7 +414,7 @@ public static class GameUtils {
     }
 
     public static Vector2 ParseVector2(string s) {
-        string[] p = Regex.Match(Regex.Replace(s, @"\s", ""), @"^\((.*)\)$").Groups[1].Value.ToString().Split(new char[] { '|' }, StringSplitOptions.RemoveEmptyEntries);
+        string[] p = Regex.Match(Regex.Replace(s, @"\s", ""), @"^\((.*)\)$").Groups[1].Value.Split(new char[] { '|' }, StringSplitOptions.RemoveEmptyEntries);
         var v = new float[3];
 
         for (int i = 0; i < Mathf.Min(p.Length, v.Length); i++)
@@ -429,7 +424,7 @@ public static class GameUtils {
     }
 
     public static Vector3 ParseVector3(string s) {
-        string[] p = Regex.Match(Regex.Replace(s, @"\s", ""), @"^\((.*)\)$").Groups[1].Value.ToString().Split(new char[] { '|' }, StringSplitOptions.RemoveEmptyEntries);
+        string[] p = Regex.Match(Regex.Replace(s, @"\s", ""), @"^\((.*)\)$").Groups[1].Value.Split(new char[] { '|' }, StringSplitOptions.RemoveEmptyEntries);
         var v = new float[3];
 
         for (int i = 0; i < Mathf.Min(p.Length, v.Length); i++)
@@ -1058,8 +1053,7 @@ public static class GameUtils {
 
     public static Color GetFloatColor(float r,float g,float b)
     {
-        Color col = new Color(r/255.0f, g / 255.0f, b / 255.0f);
-        return col;
+        return new Color(r/255.0f, g / 255.0f, b / 255.0f);
     }
 
     public static void DoLoopRotate(Transform trans, float x, float y, float z, float duration)
