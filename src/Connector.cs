@@ -184,10 +184,10 @@ public class Connector
 
         // Frame layout: a 4-byte length in network order, then the payload. A 3-byte payload goes
         // out as 00 00 00 03 followed by the payload.
-        byte[] allBytes = new byte[bytes.Length + 4];
+        byte[] allBytes = new byte[bytes.Length + RecvBuffer.PACKAGE_LENGTH];
         BitConverter.GetBytes(IPAddress.HostToNetworkOrder(bytes.Length)).CopyTo(allBytes, 0); //添加包头长度
 
-        bytes.CopyTo(allBytes, 4);
+        bytes.CopyTo(allBytes, RecvBuffer.PACKAGE_LENGTH);
         try
         {
             if (m_kSocket != null)

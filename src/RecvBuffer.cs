@@ -75,7 +75,7 @@ public class RecvBuffer
                 byte[] realData = new byte[m_uDataSize];
 
                 // The payload starts right after the 4-byte header.
-                Array.Copy(m_bData, 4, realData, 0, m_uDataSize);
+                Array.Copy(m_bData, PACKAGE_LENGTH, realData, 0, m_uDataSize);
 
                 ///发送完整包事件
                 GameInit.AddMessege(() =>
