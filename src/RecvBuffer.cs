@@ -25,7 +25,7 @@ public class RecvBuffer
 
     public int AppendData(ref byte[] data, int size)
     {
-        int iRow = 0;
+        int packetCount = 0;
         int offset = 0;
         while (offset < size)
         {
@@ -42,17 +42,17 @@ public class RecvBuffer
             Array.Copy(data, offset, m_bData, m_uUseSize, count);
             m_uUseSize += count;
             offset += count;
-            iRow += ReadData();
+            packetCount += ReadData();
         }
         // Zeroes the caller's receive buffer once it has been consumed.
         Array.Clear(data, 0, size);
 
-        return iRow;
+        return packetCount;
     }
 
     private int ReadData()
     {
-        int iRow = 0; //记录读取了几次数据
+        int packetCount = 0; //记录读取了几次数据
 
         if (m_uUseSize >= PACKAGE_LENGTH)
         {
@@ -67,7 +67,7 @@ public class RecvBuffer
                 Array.Clear(m_bData, 0, m_uUseSize);
                 m_uUseSize = 0;
                 m_uDataSize = 0;
-                return iRow;
+                return packetCount;
             }
 
             if (m_uUseSize >= m_uDataSize + PACKAGE_LENGTH)
@@ -80,7 +80,7 @@ public class RecvBuffer
                 ///发送完整包事件
                 GameInit.AddMessege(() =>
                     onEndPackge(realData));
-                iRow++;
+                packetCount++;
 
                 int len = PACKAGE_LENGTH + m_uDataSize;
 
@@ -96,10 +96,10 @@ public class RecvBuffer
                     Array.Copy(m_bData, len, tempData, 0, m_uUseSize);
                     Array.Clear(m_bData, len, m_uUseSize);
                     tempData.CopyTo(m_bData, 0);
-                    iRow += ReadData();
+                    packetCount += ReadData();
                 }
             }
         }
-        return iRow;
+        return packetCount;
     }
 }
