@@ -9,11 +9,11 @@ namespace CSJ
     /// </summary>
     public class AppDownloadListener : IAppDownloadListener
     {
-        private CSJADManager example;
+        private CSJADManager adManager;
 
-        public AppDownloadListener(CSJADManager example)
+        public AppDownloadListener(CSJADManager adManager)
         {
-            this.example = example;
+            this.adManager = adManager;
         }
 
         public void OnIdle()

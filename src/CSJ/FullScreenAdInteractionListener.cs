@@ -5,11 +5,11 @@ namespace CSJ
 {
     public class FullScreenAdInteractionListener : IFullScreenVideoAdInteractionListener
     {
-        private CSJADManager example;
+        private CSJADManager adManager;
 
-        public FullScreenAdInteractionListener(CSJADManager example)
+        public FullScreenAdInteractionListener(CSJADManager adManager)
         {
-            this.example = example;
+            this.adManager = adManager;
         }
         /// <summary>
         /// The stored ad is cleared before the close handler runs, so that handler never sees the
@@ -18,7 +18,7 @@ namespace CSJ
         public void OnAdClose()
         {
             Debug.Log("全屏视频广告关闭");
-            example.fullScreenVideoAd = null;
+            adManager.fullScreenVideoAd = null;
             ActionManager.GetActionManager().OnCloseAction();
         }
 

@@ -9,11 +9,11 @@ namespace CSJ
     /// </summary>
     public class FullScreenVideoAdListener : IFullScreenVideoAdListener
     {
-        private CSJADManager example;
+        private CSJADManager adManager;
 
-        public FullScreenVideoAdListener(CSJADManager example)
+        public FullScreenVideoAdListener(CSJADManager adManager)
         {
-            this.example = example;
+            this.adManager = adManager;
         }
         public void OnError(int code, string message)
         {
@@ -31,9 +31,9 @@ namespace CSJ
         public void OnFullScreenVideoAdLoad(FullScreenVideoAd ad)
         {
             Debug.Log("全屏加载");
-            ad.SetFullScreenVideoAdInteractionListener(new FullScreenAdInteractionListener(example));
-            ad.SetDownloadListener(new AppDownloadListener(example));
-            example.fullScreenVideoAd = ad;
+            ad.SetFullScreenVideoAdInteractionListener(new FullScreenAdInteractionListener(adManager));
+            ad.SetDownloadListener(new AppDownloadListener(adManager));
+            adManager.fullScreenVideoAd = ad;
         }
 
         public void OnFullScreenVideoCached()

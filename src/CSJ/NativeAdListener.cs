@@ -5,11 +5,11 @@ namespace CSJ
 {
     public class NativeAdListener : INativeAdListener
     {
-        private CSJADManager example;
+        private CSJADManager adManager;
 
-        public NativeAdListener(CSJADManager example)
+        public NativeAdListener(CSJADManager adManager)
         {
-            this.example = example;
+            this.adManager = adManager;
         }
         public void OnError(int code, string message)
         {
@@ -24,8 +24,8 @@ namespace CSJ
         {
             if (list.Call<int>("size") > 0)
             {
-                example.mBannerAd = list.Call<AndroidJavaObject>("get", 0);
-                example.mIntersititialAd = list.Call<AndroidJavaObject>("get", 0);
+                adManager.mBannerAd = list.Call<AndroidJavaObject>("get", 0);
+                adManager.mIntersititialAd = list.Call<AndroidJavaObject>("get", 0);
             }
             Debug.Log("本机Ad加载时");
         }

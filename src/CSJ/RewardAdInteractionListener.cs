@@ -5,11 +5,11 @@ namespace CSJ
 {
     public class RewardAdInteractionListener : IRewardAdInteractionListener
     {
-        private CSJADManager example;
+        private CSJADManager adManager;
 
-        public RewardAdInteractionListener(CSJADManager example)
+        public RewardAdInteractionListener(CSJADManager adManager)
         {
-            this.example = example;
+            this.adManager = adManager;
         }
 
         /// <summary>
@@ -34,7 +34,7 @@ namespace CSJ
         public void OnAdClose()
         {
             Debug.Log("奖励视频结束");
-            example.rewardAd = null;
+            adManager.rewardAd = null;
             ActionManager.GetActionManager().OnCloseAction();
         }
 

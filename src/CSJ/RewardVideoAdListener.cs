@@ -5,11 +5,11 @@ namespace CSJ
 {
     public class RewardVideoAdListener : IRewardVideoAdListener
     {
-        private CSJADManager example;
+        private CSJADManager adManager;
 
-        public RewardVideoAdListener(CSJADManager example)
+        public RewardVideoAdListener(CSJADManager adManager)
         {
-            this.example = example;
+            this.adManager = adManager;
         }
 
         /// <summary>
@@ -35,10 +35,10 @@ namespace CSJ
         public void OnRewardVideoAdLoad(RewardVideoAd ad)
         {
             Debug.Log("奖励视频广告加载");
-            ad.SetRewardAdInteractionListener(new RewardAdInteractionListener(example));
-            ad.SetDownloadListener(new AppDownloadListener(example));
-            example.rewardAd = ad;
-            example.ShowRewardAd();
+            ad.SetRewardAdInteractionListener(new RewardAdInteractionListener(adManager));
+            ad.SetDownloadListener(new AppDownloadListener(adManager));
+            adManager.rewardAd = ad;
+            adManager.ShowRewardAd();
         }
 
         public void OnRewardVideoCached()

@@ -8,14 +8,14 @@ namespace CSJ
     /// </summary>
     public class SplashAdInteractionListener : ISplashAdInteractionListener
     {
-        private CSJADManager example;
+        private CSJADManager adManager;
 
         private AndroidJavaObject activity;
         private AndroidJavaObject splashAdManager;
 
-        public SplashAdInteractionListener(CSJADManager example, AndroidJavaObject activity, AndroidJavaObject splashAdManager)
+        public SplashAdInteractionListener(CSJADManager adManager, AndroidJavaObject activity, AndroidJavaObject splashAdManager)
         {
-            this.example = example;
+            this.adManager = adManager;
             this.activity = activity;
             this.splashAdManager = splashAdManager;
         }
@@ -51,7 +51,7 @@ namespace CSJ
         /// </summary>
         private void DismissSplash()
         {
-            example.splashAd = null;
+            adManager.splashAd = null;
             if (splashAdManager != null)
             {
                 splashAdManager.Call("dismissSplashAd", activity);

@@ -9,20 +9,20 @@ namespace CSJ
     /// </summary>
     public class SplashAdListener : ISplashAdListener
     {
-        private CSJADManager example;
+        private CSJADManager adManager;
 
         private AndroidJavaObject activity;
         private AndroidJavaObject splashAdManager;
         private const int INTERACTION_TYPE_DOWNLOAD = 4;
 
-        public SplashAdListener(CSJADManager example)
+        public SplashAdListener(CSJADManager adManager)
         {
-            this.example = example;
+            this.adManager = adManager;
         }
 
-        public SplashAdListener(CSJADManager example, AndroidJavaObject activity, AndroidJavaObject splashAdManager)
+        public SplashAdListener(CSJADManager adManager, AndroidJavaObject activity, AndroidJavaObject splashAdManager)
         {
-            this.example = example;
+            this.adManager = adManager;
             this.activity = activity;
             this.splashAdManager = splashAdManager;
         }
@@ -40,14 +40,14 @@ namespace CSJ
         {
             if (ad != null)
             {
-                example.splashAd = ad;
+                adManager.splashAd = ad;
                 Debug.Log("splash load Onsucc:");
-                ad.SetSplashInteractionListener(new SplashAdInteractionListener(example, activity, splashAdManager));
+                ad.SetSplashInteractionListener(new SplashAdInteractionListener(adManager, activity, splashAdManager));
                 // The download listener is attached only for the download interaction type.
                 if (ad.GetInteractionType() == INTERACTION_TYPE_DOWNLOAD)
                 {
                     Debug.Log("splash is download type ");
-                    ad.SetDownloadListener(new AppDownloadListener(example));
+                    ad.SetDownloadListener(new AppDownloadListener(adManager));
                 }
             }
 
