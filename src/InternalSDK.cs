@@ -63,11 +63,11 @@ public class InternalSDK : CommonSDK
         var json = new LitJson.JsonData();
         json["result"] = false;
         callback(json.ToJson());
-        var json1 = new LitJson.JsonData();
-        json1["result"] = true;
+        var enterJson = new LitJson.JsonData();
+        enterJson["result"] = true;
         // The failure result goes to callback and a success result goes to Entercallback; callers
         // must handle both firing.
-        Entercallback(json1.ToJson());
+        Entercallback(enterJson.ToJson());
         Send("WatchAds", adName, info);
     }
 
