@@ -15,7 +15,7 @@ public class ScreenShareWXBtn : MonoBehaviour
     }
 
     /// <summary>
-    /// Captures rect to a JPEG and passes its path to ShareUI. Whatever flag comes back, Lua
+    /// Captures rect to a JPEG and passes its path to ShareUI. Whatever result comes back, Lua
     /// ShareData.ShareCallBack receives 3 and param.
     /// </summary>
     public void ScreenCaptureShare(Rect rect, int param)
@@ -24,7 +24,7 @@ public class ScreenShareWXBtn : MonoBehaviour
         StartCoroutine(CaptureByRect(rect, (str) =>
         {
             GameDebug.LogError(" C# WeChat ShareUI  str   :  " + str);
-            SDKManager.sdk.ShareUI(str, flag =>
+            SDKManager.sdk.ShareUI(str, result =>
             {
                 LuaManager.CallLuaFunction("ShareData", "ShareCallBack", 3, param);
             });
