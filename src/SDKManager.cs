@@ -149,7 +149,7 @@ public class SDKManager : MonoBehaviour
 
     }
 
-    void Receive_onWindowFocusChanged(bool flag)
+    void Receive_onWindowFocusChanged(bool hasFocus)
     {
 
     }
