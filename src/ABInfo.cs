@@ -32,12 +32,12 @@ public class ABInfo
         {
             //检测重名
             string key = kv.Key;
-            int idx2 = kv.Key.LastIndexOf(".");
+            int idx = kv.Key.LastIndexOf(".");
             //assets/resources/tables_client/cardinfo.txt  
             //第二个参数储存assets/resources/tables_client/cardinfo
-            if (idx2 > 0)
+            if (idx > 0)
             {
-                key = kv.Key.Substring(0, idx2);
+                key = kv.Key.Substring(0, idx);
             }
 
             if (!pathAtABnoSuffix.ContainsKey(key))
@@ -92,12 +92,12 @@ public class ABInfo
             return new string[] { };
         List<string> names = new List<string>();
         GetAllDependence(path, names);
-        var names2 = new string[names.Count];
+        var abNames = new string[names.Count];
         for (int i = 0; i < names.Count; i++)
         {
-            names2[i] = GetABName(names[i]);
+            abNames[i] = GetABName(names[i]);
         }
-        return names2;
+        return abNames;
     }
 
     public void GetAllDependence(string path, List<string> assets)
@@ -109,8 +109,7 @@ public class ABInfo
         {
             for (int i = 0; i < info["dependence"].Count; i++)
             {
-                var tmp = i;
-                string p = (string)info["dependence"][tmp];
+                string p = (string)info["dependence"][i];
                 if (!assets.Contains(p))
                 {
                     GetAllDependence(p, assets);
@@ -136,8 +135,8 @@ public class ABInfo
             }
         }
 
-        var tmp = data[pathAtAB[path]];
-        assets = new AssetsInBundle((string)tmp["tag"], (string)tmp["name"], path, (string)tmp["md5"]);
+        var bundle = data[pathAtAB[path]];
+        assets = new AssetsInBundle((string)bundle["tag"], (string)bundle["name"], path, (string)bundle["md5"]);
         return true;
     }
 
@@ -164,8 +163,8 @@ public class ABInfo
                 }
             }
 
-            var tmp = data[pathAtAB[path]];
-            return new AssetsInBundle((string)tmp["tag"], (string)tmp["name"], path, (string)tmp["md5"]);
+            var bundle = data[pathAtAB[path]];
+            return new AssetsInBundle((string)bundle["tag"], (string)bundle["name"], path, (string)bundle["md5"]);
         }
     }
 }
