@@ -33,10 +33,10 @@ public struct AssetsInBundle
         string[] strs = GameUtils.Split(str, "\n");
         foreach(var a in strs)
         {
-            string[] strs2 = GameUtils.Split(a, "\t");
-            if (strs2.Length == 4)
+            string[] fields = GameUtils.Split(a, "\t");
+            if (fields.Length == 4)
             {
-                list.Add(new AssetsInBundle(strs2[0],strs2[1],strs2[2],strs2[3]));
+                list.Add(new AssetsInBundle(fields[0],fields[1],fields[2],fields[3]));
             }
         }
 
@@ -54,12 +54,12 @@ public struct AssetsInBundle
         string[] strs = GameUtils.Split(str, "\n");
         foreach (var a in strs)
         {
-            string[] strs2 = GameUtils.Split(a, "\t");
-            if (strs2.Length == 4)
+            string[] fields = GameUtils.Split(a, "\t");
+            if (fields.Length == 4)
             {
-                int idx = strs2[2].LastIndexOf(".");
-                string b = idx > 0 ? strs2[2].Substring(0, idx) : strs2[2];
-                dic[dic.ContainsKey(b) ? strs2[2] : b] = new AssetsInBundle(strs2[0], strs2[1], strs2[2], strs2[3]);
+                int idx = fields[2].LastIndexOf(".");
+                string noSuffix = idx > 0 ? fields[2].Substring(0, idx) : fields[2];
+                dic[dic.ContainsKey(noSuffix) ? fields[2] : noSuffix] = new AssetsInBundle(fields[0], fields[1], fields[2], fields[3]);
             }
         }
         return dic;
