@@ -120,9 +120,9 @@ public class ResourcesMgr
     public static UnityEngine.Object LoadSync(string path)
     {
         UnityEngine.Object obj = null;
-        ResourcesMgr.Load(path, (UnityEngine.Object obj1) =>
+        ResourcesMgr.Load(path, (UnityEngine.Object loaded) =>
         {
-            obj = obj1;
+            obj = loaded;
         });
         return obj;
     }
