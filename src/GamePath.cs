@@ -14,7 +14,7 @@ public static class GamePath
     public static string assetsPath = Directory.GetCurrentDirectory() + "/file/";
     public static string cachePath = Directory.GetCurrentDirectory() + "/Cache/";
     /// <summary>
-    /// Nothing shown here ever assigns this, so it stays null.
+    /// Nothing assigns this, so it stays null.
     /// </summary>
     public static string tempPath { get; private set; }
     public static string streamingPath = Application.streamingAssetsPath + "/";
