@@ -54,35 +54,35 @@ public class InputLimit : MonoBehaviour
         }
         else if (m_blOnlyCN)
         {
-            int caretPosition2 = mInput.caretPosition;
-            result = OnlyCN(result, ref caretPosition2);
+            int caretPosition = mInput.caretPosition;
+            result = OnlyCN(result, ref caretPosition);
             mInput.text = result;
-            mInput.caretPosition = caretPosition2;
+            mInput.caretPosition = caretPosition;
         }
         else
         {
             if (m_blRemoveNumber)
             {
-                int caretPosition3 = mInput.caretPosition;
-                result = RemoveNumber(result, ref caretPosition3);
+                int caretPosition = mInput.caretPosition;
+                result = RemoveNumber(result, ref caretPosition);
                 mInput.text = result;
-                mInput.caretPosition = caretPosition3;
+                mInput.caretPosition = caretPosition;
             }
 
             if (m_blRemoveChinese)
             {
-                int caretPosition4 = mInput.caretPosition;
-                result = RemoveChinese(result, ref caretPosition4);
+                int caretPosition = mInput.caretPosition;
+                result = RemoveChinese(result, ref caretPosition);
                 mInput.text = result;
-                mInput.caretPosition = caretPosition4;
+                mInput.caretPosition = caretPosition;
             }
 
             if (m_blRemoveSign)
             {
-                int caretPosition5 = mInput.caretPosition;
-                result = RemoveSign(result, ref caretPosition5);
+                int caretPosition = mInput.caretPosition;
+                result = RemoveSign(result, ref caretPosition);
                 mInput.text = result;
-                mInput.caretPosition = caretPosition5;
+                mInput.caretPosition = caretPosition;
             }
         }
 
@@ -95,10 +95,10 @@ public class InputLimit : MonoBehaviour
         // before the caret; with the caret at 0 (text set by code) the last char goes.
         if (GetStrLength(result) > maxChars)
         {
-            int caretPosition6 = mInput.caretPosition > 0 ? mInput.caretPosition : result.Length;
-            result = result.Remove(caretPosition6 - 1, 1);
+            int caretPosition = mInput.caretPosition > 0 ? mInput.caretPosition : result.Length;
+            result = result.Remove(caretPosition - 1, 1);
             mInput.text = result;
-            mInput.caretPosition = caretPosition6 - 1;
+            mInput.caretPosition = caretPosition - 1;
         }
     }
 
@@ -108,21 +108,21 @@ public class InputLimit : MonoBehaviour
     /// </summary>
     public static int GetStrLength(string str)
     {
-        int num = 0;
+        int length = 0;
         Regex regex = new Regex("^[\\u4E00-\\u9FA5]{0,}$");
         for (int i = 0; i < str.Length; i++)
         {
             if (regex.IsMatch(str[i].ToString()))
             {
-                num += 2;
+                length += 2;
             }
             else
             {
-                num++;
+                length++;
             }
         }
 
-        return num;
+        return length;
     }
 
     /// <summary>
@@ -132,12 +132,12 @@ public class InputLimit : MonoBehaviour
     public static string LettersOnly(string str, ref int caretPosition)
     {
         Regex regex = new Regex("^[a-zA-Z]+$");
-        for (int num = str.Length - 1; num >= 0; num--)
+        for (int i = str.Length - 1; i >= 0; i--)
         {
-            if (!regex.IsMatch(str[num].ToString()))
+            if (!regex.IsMatch(str[i].ToString()))
             {
-                str = str.Remove(num, 1);
-                if (num <= caretPosition)
+                str = str.Remove(i, 1);
+                if (i <= caretPosition)
                 {
                     caretPosition--;
                 }
@@ -154,12 +154,12 @@ public class InputLimit : MonoBehaviour
     public static string OnlyCN(string str, ref int caretPosition)
     {
         Regex regex = new Regex("^[\\u4e00-\\u9fa5_a-zA-Z0-9]+$");
-        for (int num = str.Length - 1; num >= 0; num--)
+        for (int i = str.Length - 1; i >= 0; i--)
         {
-            if (!regex.IsMatch(str[num].ToString()))
+            if (!regex.IsMatch(str[i].ToString()))
             {
-                str = str.Remove(num, 1);
-                if (num <= caretPosition)
+                str = str.Remove(i, 1);
+                if (i <= caretPosition)
                 {
                     caretPosition--;
                 }
@@ -193,12 +193,12 @@ public class InputLimit : MonoBehaviour
     public static string RemoveChinese(string str, ref int caretPosition)
     {
         Regex regex = new Regex("^[\\u4E00-\\u9FA5]{0,}$");
-        for (int num = str.Length - 1; num >= 0; num--)
+        for (int i = str.Length - 1; i >= 0; i--)
         {
-            if (regex.IsMatch(str[num].ToString()))
+            if (regex.IsMatch(str[i].ToString()))
             {
-                str = str.Remove(num, 1);
-                if (num <= caretPosition)
+                str = str.Remove(i, 1);
+                if (i <= caretPosition)
                 {
                     caretPosition--;
                 }
@@ -217,12 +217,12 @@ public class InputLimit : MonoBehaviour
         Regex regex = new Regex(
             "[。 　·《》（），——？……【】、“”’：！￥~!@#\\$%\\^&\\*\\(\\)\\-_.+=\\|\\\\\\}\\]\\{\\[:;<,>\\?\\/\"\\'`]+",
             RegexOptions.IgnorePatternWhitespace);
-        for (int num = str.Length - 1; num >= 0; num--)
+        for (int i = str.Length - 1; i >= 0; i--)
         {
-            if (regex.IsMatch(str[num].ToString()))
+            if (regex.IsMatch(str[i].ToString()))
             {
-                str = str.Remove(num, 1);
-                if (num <= caretPosition)
+                str = str.Remove(i, 1);
+                if (i <= caretPosition)
                 {
                     caretPosition--;
                 }
