@@ -32,18 +32,18 @@ public class InputNumberLimit : MonoBehaviour
     public static string KeepNumber(string str, ref int caretPosition)
     {
         Regex regex = new Regex("\\d+");
-        string text = "";
-        bool flag = false;
+        string digits = "";
+        bool nonZeroSeen = false;
         for (int i = 0; i < str.Length; i++)
         {
-            if (!flag && str[i] != '0')
+            if (!nonZeroSeen && str[i] != '0')
             {
-                flag = true;
+                nonZeroSeen = true;
             }
 
-            if (flag && regex.IsMatch(str[i].ToString()))
+            if (nonZeroSeen && regex.IsMatch(str[i].ToString()))
             {
-                text += str[i].ToString();
+                digits += str[i].ToString();
             }
             else if (i <= caretPosition)
             {
@@ -51,6 +51,6 @@ public class InputNumberLimit : MonoBehaviour
             }
         }
 
-        return text;
+        return digits;
     }
 }
