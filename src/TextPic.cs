@@ -380,10 +380,8 @@ public class TextPic : Text, IPointerClickHandler
         cachedTextGenerator.GetLines(lines);
         UILineInfo end = new UILineInfo();
         end.startCharIdx = count;
-        UILineInfo end1 = new UILineInfo();
-        end1.startCharIdx = count;
         // A sentinel line starting at count closes the last real line for the range checks below.
-        lines.Add(end1);
+        lines.Add(end);
 
         UIVertex[] vertex = new UIVertex[4];
         if (m_LineRange.Count > 0)
@@ -492,9 +490,7 @@ public class TextPic : Text, IPointerClickHandler
         cachedTextGenerator.GetLines(lines);
         UILineInfo end = new UILineInfo();
         end.startCharIdx = count;
-        UILineInfo end1 = new UILineInfo();
-        end1.startCharIdx = count;
-        lines.Add(end1);
+        lines.Add(end);
         UIVertex vert = new UIVertex();
         for (int j = 0; j < m_BtnRange.Count; j++)
         {
