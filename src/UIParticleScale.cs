@@ -35,7 +35,7 @@ public class UIParticleScale : MonoBehaviour
             }
             else
             {
-                Scale = (float)designWidth / Screen.width;
+                Scale = designWidth / Screen.width;
             }
         }
         else if (zoomType == ZoomType.vertical)
@@ -46,22 +46,22 @@ public class UIParticleScale : MonoBehaviour
             }
             else
             {
-                Scale = (float)designHeight / Screen.height;
+                Scale = designHeight / Screen.height;
             }
         }
         else if(zoomType ==ZoomType.proportion)
         {
             // Compares the design aspect, 0.5625, with the screen aspect. On 1080x2340 (0.4615)
             // the result is 0.82, or 1.22 negated.
-            var CanvasScaleS = designWidth/ designHeight;//1080/1920
-            var Scale1 = (float)Screen.width/(float)Screen.height;
+            var designAspect = designWidth/ designHeight;//1080/1920
+            var screenAspect = (float)Screen.width/(float)Screen.height;
             if (isNegation)
             {
-                Scale = CanvasScaleS / Scale1;
+                Scale = designAspect / screenAspect;
             }
             else
             {
-                Scale = Scale1/CanvasScaleS ;
+                Scale = screenAspect/designAspect ;
             }
         }      
         if (islimit)
