@@ -62,7 +62,6 @@ public class TextSpacing : BaseMeshEffect
         }
         List<UIVertex> verts = new List<UIVertex>();
         vh.GetUIVertexStream(verts);
-        int indexCount = vh.currentIndexCount;
         string[] lines = text.text.Split('\n');
         // Every line but the last counts one extra character for its ending '\n'. For "ab\ncd",
         // line 0 covers 0 to 17 and line 1 covers 18 to 29.
