@@ -21,12 +21,12 @@ public class PlaySound : MonoBehaviour
 
     private void OnDisable()
     {
-        AudioSource obj = (AudioSource) LuaManager.CallLuaFunction("MusicManager", "Get_EffectsAudioSource");
-        if (obj != null)
+        AudioSource effectsSource = (AudioSource) LuaManager.CallLuaFunction("MusicManager", "Get_EffectsAudioSource");
+        if (effectsSource != null)
         {
-            if (obj.clip == _clip)
+            if (effectsSource.clip == _clip)
             {
-                obj.Stop();
+                effectsSource.Stop();
             }
         }
     }
