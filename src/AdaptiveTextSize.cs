@@ -104,16 +104,16 @@ public class AdaptiveTextSize : MonoBehaviour
         return new Vector2(width, height);
     }
 
-    public static TextGenerator GetGenerator(Text txt, string lable)
+    public static TextGenerator GetGenerator(Text txt, string content)
     {
         //获取文本框的大小
         var extents = txt.rectTransform.rect.size;
         //获取文本的配置
         var settings = txt.GetGenerationSettings(extents);
         //用于测量文本宽和高的类
-        TextGenerator generator = (lable.Length == 0) ? new TextGenerator() : new TextGenerator(lable.Length);
+        TextGenerator generator = (content.Length == 0) ? new TextGenerator() : new TextGenerator(content.Length);
         //测量文本宽高
-        generator.Populate(lable, settings);
+        generator.Populate(content, settings);
         return generator;
     }
 }
